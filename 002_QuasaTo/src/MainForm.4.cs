@@ -385,7 +385,7 @@ namespace QuasaTo
             lvStatus.Refresh();
 
             SetCaption();
-            menuConnect.Enabled = commSettings.type != CommType.None;
+            menuConnect.Enabled = commSettings.type != CommSettings.CommunicationsType.unknown;
             tsbConnect .Enabled = menuConnect.Enabled;
             menuStatusAddSignal   .Enabled = setSignal.Count != 0;
             menuStatusRemoveAllSignals.Enabled = setStatus.Count != 0;
@@ -447,7 +447,7 @@ namespace QuasaTo
             Text = $@"QuasaTo{
                 (nameSMWFile == null ? string.Empty
                     : " : " + nameSMWFile)}{
-                (commSettings == null || commSettings.type == CommType.None ? string.Empty
+                (commSettings == null || commSettings.type == CommSettings.CommunicationsType.unknown ? string.Empty
                     : $@" ({GetConnectionInfo()})")}{
                 (loadedBookmark == null ? string.Empty
                     : $@" [{loadedBookmark}{(modifiedBookmark ? "*" : string.Empty)}]")}";

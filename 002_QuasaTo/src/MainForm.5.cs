@@ -17,7 +17,6 @@ using Telerik.WinControls;
 using Telerik.WinControls.UI;
 using Telerik.WinControls.UI.Docking;
 
-using FastThreadingLibrary;
 
 using QuasaTo.Properties;
 

@@ -3,12 +3,7 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.CompilerServices;
-using StreamProducerConsumerLib;
-using Crestron.Toolbox.Extensions;
-using Crestron.Toolbox.Forms;
 using Microsoft.Win32;
-using FastThreadingLibrary;
-using IPAddressControlLib;
 
 namespace QuasaTo
 {

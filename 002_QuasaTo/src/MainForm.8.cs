@@ -18,7 +18,6 @@ using Telerik.WinControls.Primitives;
 using Telerik.WinControls.UI;
 using System.Drawing.Drawing2D;
 
-using IPAddressControlLib;
 
 using Renci.SshNet;
 
@@ -533,8 +532,6 @@ namespace QuasaTo
 				debugOutput = debugoutput;
 			}
 		}
-
-		private delegate void DoRedrawDelegate(Signal sig);
 
 		void menuBookmarkAdd_Click(object sender, EventArgs e)
 		{

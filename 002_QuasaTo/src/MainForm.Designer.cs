@@ -1,16 +1,13 @@
 using System;
 using System.Windows.Forms;
-using Switch.Utilities;
 using Renci.SshNet;
 using System.IO;
 using System.Net.NetworkInformation;
 using System.Threading;
 using System.Collections.Concurrent;
-using ConcurrentComponents;
 using QuasaTo.Properties;
 using Telerik.WinControls;
 using Telerik.WinControls.UI.Docking;
-using SimplSharpUtility;
 
 namespace QuasaTo
 {

@@ -75,7 +75,7 @@ namespace QuasaTo
 		internal ConcurrentList<TraceEvent> listTrace = new ConcurrentList<TraceEvent>();			// Displayed trace
 
 		int maxTraceSize=10000;
-		string nameSIGFile = string.Empty;
+		string nameSIGFile = null;
 		string nameFile = string.Empty;
 		MRUManager mruManager;
 		string nameCTMFile = string.Empty;

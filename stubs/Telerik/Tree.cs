@@ -1,0 +1,249 @@
+// Stand-in for Telerik UI for WinForms tree view (RadTreeView, RadTreeNode and its elements), over
+// a WinForms TreeView: each RadTreeNode is shown by a TreeNode of the inner view.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace Telerik.WinControls.UI
+{
+    public class RadTreeViewEventArgs : EventArgs
+    {
+        public RadTreeViewEventArgs(RadTreeNode node)
+        {
+            Node = node;
+        }
+
+        public RadTreeNode Node { get; }
+    }
+
+    /// <summary>The element that shows one node: Data is the node it shows.</summary>
+    public class TreeNodeElement : RadElement
+    {
+        public RadTreeNode Data { get; set; }
+
+        public virtual void Synchronize()
+        {
+        }
+    }
+
+    public class TreeNodeImageElement : RadElement
+    {
+        public Image Image { get; set; }
+        public ContentAlignment ImageAlignment { get; set; }
+    }
+
+    /// <summary>The tree's element: ViewElement holds the elements of the nodes in view.</summary>
+    public class RadTreeViewElement : RadElement
+    {
+        public RadElement ViewElement { get; } = new RadElement();
+    }
+
+    /// <summary>The nodes of a tree or of one node, kept in step with the inner TreeNodes.</summary>
+    public class RadTreeNodeCollection : IEnumerable<RadTreeNode>
+    {
+        private readonly List<RadTreeNode> items = new List<RadTreeNode>();
+        private readonly RadTreeNode owner;
+        private readonly RadTreeView tree;
+
+        internal RadTreeNodeCollection(RadTreeNode owner, RadTreeView tree)
+        {
+            this.owner = owner;
+            this.tree = tree;
+        }
+
+        private TreeNodeCollection Native => owner != null ? owner.Native.Nodes : tree.Inner.Nodes;
+
+        public int Count => items.Count;
+
+        public RadTreeNode this[int index] => items[index];
+
+        public RadTreeNode Add(string text)
+        {
+            RadTreeNode node = new RadTreeNode(text);
+            Add(node);
+            return node;
+        }
+
+        public void Add(RadTreeNode node)
+        {
+            items.Add(node);
+            node.Parent = owner;
+            node.Attach(owner != null ? owner.TreeView : tree);
+            Native.Add(node.Native);
+        }
+
+        public void Remove(RadTreeNode node)
+        {
+            if (!items.Remove(node))
+                return;
+            node.Native.Remove();
+            node.Parent = null;
+            node.Attach(null);
+        }
+
+        public void Clear()
+        {
+            foreach (RadTreeNode node in items.ToArray())
+                Remove(node);
+        }
+
+        public IEnumerator<RadTreeNode> GetEnumerator() => items.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public class RadTreeNode
+    {
+        internal readonly TreeNode Native = new TreeNode();
+        private bool expanded;
+
+        public RadTreeNode()
+        {
+            Native.Tag = this;
+            Nodes = new RadTreeNodeCollection(this, null);
+        }
+
+        public RadTreeNode(string text) : this()
+        {
+            Text = text;
+        }
+
+        public RadTreeNode(string text, bool expanded) : this(text)
+        {
+            Expanded = expanded;
+        }
+
+        public RadTreeNode(string text, Image image) : this(text)
+        {
+            Image = image;
+        }
+
+        public RadTreeNode(string text, Image image, bool expanded) : this(text, expanded)
+        {
+            Image = image;
+        }
+
+        public string Text
+        {
+            get => Native.Text;
+            set => Native.Text = value;
+        }
+
+        public Image Image { get; set; }
+        public object Tag { get; set; }
+        public bool Visible { get; set; } = true;
+        public RadTreeNode Parent { get; internal set; }
+        public RadTreeNodeCollection Nodes { get; }
+        public RadTreeView TreeView { get; private set; }
+        public RadTreeViewElement TreeViewElement => TreeView?.TreeViewElement;
+
+        public bool Expanded
+        {
+            get => expanded;
+            set
+            {
+                expanded = value;
+                if (value)
+                    Native.Expand();
+                else
+                    Native.Collapse();
+            }
+        }
+
+        public bool Selected
+        {
+            get => TreeView != null && TreeView.SelectedNode == this;
+            set
+            {
+                if (TreeView == null)
+                    return;
+                if (value)
+                    TreeView.SelectedNode = this;
+                else if (TreeView.SelectedNode == this)
+                    TreeView.SelectedNode = null;
+            }
+        }
+
+        public void EnsureVisible()
+        {
+            Native.EnsureVisible();
+        }
+
+        internal void Attach(RadTreeView tree)
+        {
+            TreeView = tree;
+            foreach (RadTreeNode child in Nodes)
+                child.Attach(tree);
+        }
+    }
+
+    public class RadTreeView : RadControl
+    {
+        internal readonly System.Windows.Forms.TreeView Inner = new System.Windows.Forms.TreeView { Dock = DockStyle.Fill, HideSelection = false };
+
+        public RadTreeView()
+        {
+            Nodes = new RadTreeNodeCollection(null, this);
+            Controls.Add(Inner);
+            Inner.AfterSelect += (s, e) => SelectedNodeChanged?.Invoke(this, new RadTreeViewEventArgs(e.Node?.Tag as RadTreeNode));
+        }
+
+        public event EventHandler<RadTreeViewEventArgs> SelectedNodeChanged;
+
+        public RadTreeNodeCollection Nodes { get; }
+        public RadTreeViewElement TreeViewElement { get; } = new RadTreeViewElement();
+
+        public RadTreeNode SelectedNode
+        {
+            get => Inner.SelectedNode?.Tag as RadTreeNode;
+            set => Inner.SelectedNode = value?.Native;
+        }
+
+        public SelectedNodesCollection SelectedNodes => new SelectedNodesCollection(this);
+
+        public class SelectedNodesCollection : IEnumerable<RadTreeNode>
+        {
+            private readonly RadTreeView tree;
+
+            internal SelectedNodesCollection(RadTreeView tree)
+            {
+                this.tree = tree;
+            }
+
+            public int Count => tree.SelectedNode == null ? 0 : 1;
+
+            public void Clear()
+            {
+                tree.SelectedNode = null;
+            }
+
+            public IEnumerator<RadTreeNode> GetEnumerator() =>
+                (tree.SelectedNode == null ? Enumerable.Empty<RadTreeNode>() : new[] { tree.SelectedNode }).GetEnumerator();
+
+            IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        }
+
+        protected override void OnFontChanged(EventArgs e)
+        {
+            base.OnFontChanged(e);
+            Inner.Font = Font;
+        }
+
+        protected override void OnForeColorChanged(EventArgs e)
+        {
+            base.OnForeColorChanged(e);
+            Inner.ForeColor = ForeColor;
+        }
+    }
+}
+
+namespace Telerik.WinControls.UI.TreeView
+{
+    // Named by the project's using directives; the stand-in needs no type of its own here.
+    internal static class NamespaceMarker
+    {
+    }
+}
