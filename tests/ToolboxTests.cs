@@ -1,0 +1,52 @@
+using Microsoft.Win32;
+using System.Windows.Forms;
+using Xunit;
+
+namespace QuasaTo.Tests
+{
+    public class ToolboxTests
+    {
+        [Fact]
+        public void ToolboxDisablesTheWindowUntilItExitsAndNeedsTheInstallPath()
+        {
+            App.ResetSettings();
+            MainForm form = App.Start();
+            // The toolbox host's key, as tsbToolbox_Click opens it.
+            RegistryKey host = Registry.LocalMachine.OpenSubKey(
+                form.regkeyCrestron.Name.Substring(form.regkeyCrestron.Name.IndexOf('\\') + 1) + "\\" + form.regkeyCrestron.GetSubKeyNames()[0], true);
+            string path = (string)host.GetValue("Install Path");
+            host.DeleteValue("Install Path");
+            try
+            {
+                Ui.Run(() => Priv.Click(form, "menuToolbox"));
+                Assert.True(Ui.Run(() => form.Enabled));
+            }
+            finally
+            {
+                host.SetValue("Install Path", path);
+            }
+
+            Ui.Run(() => Priv.Click(form, "tsbToolbox"));
+            Assert.False(Ui.Run(() => form.Enabled));
+            Assert.True(Ui.WaitFor(() => form.Enabled));
+            App.Close(form);
+        }
+
+        [Fact]
+        public void AboutShowsTheNameAndVersion()
+        {
+            App.ResetSettings();
+            MainForm form = App.Start();
+            string text = null;
+            Ui.Answer(f =>
+            {
+                text = ((About)f).lblVersion.Text;
+                f.AcceptButton.PerformClick();
+                return true;
+            });
+            Ui.Run(() => Priv.Click(form, "menuAbout"));
+            Assert.Equal("QuasaTo\nVersion " + Application.ProductVersion, text);
+            App.Close(form);
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using System.Linq;
+using System.Windows.Forms;
+using Telerik.WinControls.UI.Docking;
+using Xunit;
+
+namespace QuasaTo.Tests
+{
+    public class ViewTests
+    {
+        // The Trace Window is left out: hiding it under Mono ends in an InvalidOperationException
+        // from lvTrace_SizeChanged (a negative column width on the virtual list), which ends the run.
+        static readonly string[][] Windows =
+        {
+            new[] { "menuShowData", "toolWindowData" }, new[] { "menuShowStatus", "toolWindowStatus" },
+            new[] { "menuShowLogicTree", "toolWindowLogic" },
+        };
+
+        static readonly string[][] Toolbars =
+        {
+            new[] { "menuViewProgramControl", "tsTools" }, new[] { "menuViewToolData", "tsData" },
+            new[] { "menuViewToolStatus", "tsStatus" }, new[] { "menuViewToolTrace", "tsTrace" },
+            new[] { "menuViewToolLogic", "tsLogic" },
+        };
+
+        static ToolStrip Strip(MainForm form, string name) =>
+            Priv.Get<ToolStrip>(name == "tsLogic" ? Priv.Get<object>(form, "dlgStatusAddTreeview") : form, name);
+
+        /// <summary>The toolbars on the main tool strip panel, row by row.</summary>
+        static string[] Rows(MainForm form) =>
+            Priv.Get<ToolStripPanel>(form, "tspMain").Rows.SelectMany(r => r.Controls).Select(c => c.Name).Distinct().ToArray();
+
+        [Fact]
+        public void WindowsAndToolbarsShowAndHideAndToolbarsComeBackAtTheNextStart()
+        {
+            App.ResetSettings();
+            MainForm form = App.Start();
+            string[] rows = Ui.Run(() =>
+            {
+                foreach (string[] w in Windows)
+                {
+                    Priv.Click(form, w[0]);
+                    Assert.Equal(DockState.Hidden, Priv.Get<DockWindow>(form, w[1]).DockState);
+                    Assert.False(Priv.Get<ToolStripMenuItem>(form, w[0]).Checked);
+                    Priv.Click(form, w[0]);
+                    Assert.Equal(DockState.Docked, Priv.Get<DockWindow>(form, w[1]).DockState);
+                    Assert.True(Priv.Get<ToolStripMenuItem>(form, w[0]).Checked);
+                }
+                foreach (string[] t in Toolbars)
+                {
+                    Priv.Click(form, t[0]);
+                    Assert.False(Strip(form, t[1]).Visible);
+                }
+                // The trace toolbar dragged to the end of the row (Mono's ToolStripPanel.Join
+                // takes no row or place: a strip joins at the end).
+                ToolStripPanel panel = Priv.Get<ToolStripPanel>(form, "tspMain");
+                panel.Controls.Remove(Strip(form, "tsTrace"));
+                panel.Join(Strip(form, "tsTrace"));
+                return Rows(form);
+            });
+            App.Close(form);
+
+            form = App.Start();
+            Ui.Run(() =>
+            {
+                Assert.Equal(rows, Rows(form));
+                foreach (string[] t in Toolbars)
+                {
+                    Assert.False(Priv.Get<ToolStripMenuItem>(form, t[0]).Checked);
+                    Assert.False(Strip(form, t[1]).Visible);
+                    Priv.Click(form, t[0]);
+                    Assert.True(Strip(form, t[1]).Visible);
+                }
+            });
+            App.Close(form);
+        }
+    }
+}
