@@ -84,16 +84,27 @@ namespace Controller
 
         private static int Main(string[] args)
         {
-            if (args.Length < 2)
+            // Options may come before or after the .smw path and the port.
+            var positional = new List<string>();
+            bool stdio = false;
+            string logFile = null;
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] == "--stdio")
+                    stdio = true;
+                else if (args[i] == "--log" && i + 1 < args.Length)
+                    logFile = args[++i];
+                else
+                    positional.Add(args[i]);
+            }
+            if (positional.Count != (stdio ? 1 : 2))
             {
                 Console.Error.WriteLine("usage: Controller.exe <program.smw> <port>|--stdio [--log <file>]");
                 return 2;
             }
-            smwPath = Path.GetFullPath(args[0]);
-            bool stdio = args[1] == "--stdio";
-            int i = Array.IndexOf(args, "--log");
-            if (i > 0 && i + 1 < args.Length)
-                log = TextWriter.Synchronized(new StreamWriter(args[i + 1], true) { AutoFlush = true });
+            smwPath = Path.GetFullPath(positional[0]);
+            if (logFile != null)
+                log = TextWriter.Synchronized(new StreamWriter(logFile, true) { AutoFlush = true });
             else if (!stdio)
                 log = Console.Error;
 
@@ -112,7 +123,7 @@ namespace Controller
             }
 
             new Thread(ReadCommands) { IsBackground = true }.Start();
-            int port = int.Parse(args[1]);
+            int port = int.Parse(positional[1]);
             for (;;)
             {
                 var listener = new TcpListener(IPAddress.Loopback, port);
