@@ -745,7 +745,8 @@ namespace QuasaTo
 				// shutdown below.
 				case CommSettings.CommunicationsType.tcpip:
 
-					FlushCommStream();
+					// The flush ends when a read times out, which throws.
+					try { FlushCommStream(); } catch (System.IO.IOException) { }
 
 					netstream.Close();
 					netstream.Dispose();
