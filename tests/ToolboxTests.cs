@@ -33,6 +33,28 @@ namespace QuasaTo.Tests
         }
 
         [Fact]
+        public void ToolboxClosesTheLinkAndOpensItAgainAfterItExits()
+        {
+            App.ResetSettings();
+            string smw = StandIn.CopySample();
+            using (var controller = new StandIn(smw))
+            {
+                MainForm form = App.Start();
+                ConnectTests.Open(form, smw);
+                ConnectTests.PortSettings(form, "TCP/IP", "127.0.0.1", controller.Port.ToString());
+                Ui.Post(() => Priv.Click(form, "menuConnect"));
+                Assert.True(Ui.WaitFor(() => ConnectTests.Connected(form) == "Connected"));
+
+                Ui.Run(() => Priv.Click(form, "menuToolbox"));
+                Assert.Equal((false, false), Ui.Run(() => (form.Enabled, form.bCommOpen)));
+                Assert.NotNull(controller.WaitLog("disconnected"));
+                Assert.True(Ui.WaitFor(() => form.Enabled && form.bCommOpen));
+                Assert.Empty(Ui.TakeMessages());
+                App.Close(form);
+            }
+        }
+
+        [Fact]
         public void AboutShowsTheNameAndVersion()
         {
             App.ResetSettings();
