@@ -42,5 +42,22 @@ namespace QuasaTo.Tests
             });
             App.Close(form);
         }
+
+        [Fact]
+        public void ConnectOnOpenConnectsWhenAProgramOpens()
+        {
+            App.ResetSettings();
+            string smw = StandIn.CopySample();
+            using (var controller = new StandIn(smw))
+            {
+                MainForm form = App.Start();
+                ConnectTests.PortSettings(form, "TCP/IP", "127.0.0.1", controller.Port.ToString());
+                Ui.Run(() => Priv.Click(form, "menuConnectOnOpen"));
+                Ui.Post(() => Priv.Call(form, "DoOpen", smw));
+                Assert.True(Ui.WaitFor(() => ConnectTests.Connected(form) == "Connected"));
+                Assert.Empty(Ui.TakeMessages());
+                App.Close(form);
+            }
+        }
     }
 }
