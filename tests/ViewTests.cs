@@ -7,12 +7,10 @@ namespace QuasaTo.Tests
 {
     public class ViewTests
     {
-        // The Trace Window is left out: hiding it under Mono ends in an InvalidOperationException
-        // from lvTrace_SizeChanged (a negative column width on the virtual list), which ends the run.
         static readonly string[][] Windows =
         {
             new[] { "menuShowData", "toolWindowData" }, new[] { "menuShowStatus", "toolWindowStatus" },
-            new[] { "menuShowLogicTree", "toolWindowLogic" },
+            new[] { "menuShowTrace", "toolWindowTrace" }, new[] { "menuShowLogicTree", "toolWindowLogic" },
         };
 
         static readonly string[][] Toolbars =
@@ -43,6 +41,7 @@ namespace QuasaTo.Tests
                     Assert.False(Priv.Get<ToolStripMenuItem>(form, w[0]).Checked);
                     Priv.Click(form, w[0]);
                     Assert.Equal(DockState.Docked, Priv.Get<DockWindow>(form, w[1]).DockState);
+                    Assert.NotEqual(0, Priv.Get<DockWindow>(form, w[1]).Width);
                     Assert.True(Priv.Get<ToolStripMenuItem>(form, w[0]).Checked);
                 }
                 foreach (string[] t in Toolbars)
