@@ -7,10 +7,11 @@ namespace QuasaTo.Tests
     public class FontTests
     {
         /// <summary>
-        /// Picks a size and the colour red in the open font dialog as a user does, then presses
-        /// the named button. Returns what the window shows after Apply.
+        /// Answers the next font dialog as a user does: size 20 and red picked, Apply pressed when
+        /// <paramref name="applied"/> is given (it gets the window's font and colour then), and
+        /// then the named button.
         /// </summary>
-        static void Choose(MainForm form, string list, bool apply, string button, (Font, Color)[] applied)
+        static void Choose(MainForm form, string list, string button, (Font, Color)[] applied = null)
         {
             FontDialog dlg = Priv.Get<FontDialog>(form, "fontDialog");
             Ui.Answer(f =>
@@ -20,7 +21,7 @@ namespace QuasaTo.Tests
                 ComboBox colors = Priv.Get<ComboBox>(dlg, "colorComboBox");
                 for (int i = 0; i < colors.Items.Count && dlg.Color.ToArgb() != Color.Red.ToArgb(); i++)
                     colors.SelectedIndex = i;
-                if (apply)
+                if (applied != null)
                 {
                     Priv.Get<Button>(dlg, "applyButton").PerformClick();
                     Control lv = Priv.Get<Control>(form, list);
@@ -41,9 +42,9 @@ namespace QuasaTo.Tests
             MainForm form = App.Start();
             Control lv = Priv.Get<Control>(form, list);
             (Font font, Color color) old = Ui.Run(() => (lv.Font, lv.ForeColor));
-            var applied = new (Font, Color)[1];
 
-            Choose(form, list, true, "cancelButton", applied);
+            var applied = new (Font, Color)[1];
+            Choose(form, list, "cancelButton", applied);
             Ui.Run(() => Priv.Click(form, menu));
             Assert.Equal(20f, applied[0].Item1.SizeInPoints);
             Assert.Equal(Color.Red.ToArgb(), applied[0].Item2.ToArgb());
@@ -53,7 +54,7 @@ namespace QuasaTo.Tests
                 Assert.Equal(old.color, lv.ForeColor);
             });
 
-            Choose(form, list, false, "okButton", applied);
+            Choose(form, list, "okButton");
             Ui.Run(() => Priv.Click(form, menu));
             Ui.Run(() => Assert.Equal(20f, lv.Font.SizeInPoints));
             App.Close(form);
