@@ -23,7 +23,7 @@ namespace QuasaTo.Tests
         static ToolStrip Strip(MainForm form, string name) =>
             Priv.Get<ToolStrip>(name == "tsLogic" ? Priv.Get<object>(form, "dlgStatusAddTreeview") : form, name);
 
-        /// <summary>The toolbars on the main tool strip panel, row by row.</summary>
+        /// <summary>The toolbars on the main tool strip panel in row order, each once.</summary>
         static string[] Rows(MainForm form) =>
             Priv.Get<ToolStripPanel>(form, "tspMain").Rows.SelectMany(r => r.Controls).Select(c => c.Name).Distinct().ToArray();
 
