@@ -48,7 +48,8 @@ namespace QuasaTo.Tests
                 Ui.Run(() => Priv.Click(form, "menuToolbox"));
                 Assert.Equal((false, false), Ui.Run(() => (form.Enabled, form.bCommOpen)));
                 Assert.NotNull(controller.WaitLog("disconnected"));
-                Assert.True(Ui.WaitFor(() => form.Enabled && form.bCommOpen));
+                // Connected again once the handshake has started the reader.
+                Assert.True(Ui.WaitFor(() => form.Enabled && form.bCommOpen && Priv.Get<object>(form, "threadReader") != null));
                 Assert.Empty(Ui.TakeMessages());
                 App.Close(form);
             }
