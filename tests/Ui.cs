@@ -34,7 +34,10 @@ namespace QuasaTo.Tests
                 timer.Tick += (s, e) => AnswerDialogs();
                 timer.Start();
                 ready.Set();
-                Application.Run();
+                // The loop runs for a hidden form, so that closing the program's window ends it: Mono
+                // posts a thread's quit to its main form, else to the first UI thread's window.
+                var host = new Form { ShowInTaskbar = false, StartPosition = FormStartPosition.Manual, Location = new System.Drawing.Point(-2000, -2000) };
+                Application.Run(new ApplicationContext(host));
             }) { IsBackground = true };
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();

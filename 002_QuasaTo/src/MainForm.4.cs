@@ -436,6 +436,7 @@ namespace QuasaTo
                 sw.Close();
             }
             nameSIGFile = null;
+            dictBookmarks.Clear();
             loadedBookmark = null;
             SetCaption();
             dlgStatusAddTreeview?.AbortLoad();
