@@ -49,7 +49,7 @@ namespace QuasaTo
             lvStatus.Refresh();
             lvStatus_SelectedIndexChanged(lvStatus, Empty);
 
-            nameSIGFile = null;
+            nameSIGFile = nameSMWFile = null;
             SetCaption();
 
             if (mruManager == null)
