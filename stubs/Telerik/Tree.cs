@@ -19,6 +19,33 @@ namespace Telerik.WinControls.UI
         public RadTreeNode Node { get; }
     }
 
+    /// <summary>Asks for the element that shows a node; NodeElement left null gives the stock element.</summary>
+    public class CreateTreeNodeElementEventArgs : RadTreeViewEventArgs
+    {
+        public CreateTreeNodeElementEventArgs(RadTreeNode node) : base(node)
+        {
+        }
+
+        public TreeNodeElement NodeElement { get; set; }
+    }
+
+    /// <summary>Raised before a node's element is drawn, so its children can be set from the node.</summary>
+    public class TreeNodeFormattingEventArgs : RadTreeViewEventArgs
+    {
+        public TreeNodeFormattingEventArgs(TreeNodeElement nodeElement) : base(nodeElement.Data)
+        {
+            NodeElement = nodeElement;
+        }
+
+        public TreeNodeElement NodeElement { get; }
+    }
+
+    public enum CheckType
+    {
+        None,
+        CheckBox
+    }
+
     /// <summary>The element that shows one node: Data is the node it shows.</summary>
     public class TreeNodeElement : RadElement
     {
@@ -98,7 +125,7 @@ namespace Telerik.WinControls.UI
     public class RadTreeNode
     {
         internal readonly TreeNode Native = new TreeNode();
-        private bool expanded;
+        private bool isChecked;
 
         public RadTreeNode()
         {
@@ -134,6 +161,22 @@ namespace Telerik.WinControls.UI
 
         public Image Image { get; set; }
         public object Tag { get; set; }
+        public CheckType CheckType { get; set; } = CheckType.CheckBox;
+        public Color ForeColor { get; set; }
+        internal TreeNodeElement Element;
+
+        /// <summary>Raises the tree's NodeCheckedChanged on every change, set by code or by a click.</summary>
+        public bool Checked
+        {
+            get => isChecked;
+            set
+            {
+                if (isChecked == value)
+                    return;
+                isChecked = value;
+                TreeView?.OnNodeChecked(this);
+            }
+        }
         public bool Visible { get; set; } = true;
         public RadTreeNode Parent { get; internal set; }
         public RadTreeNodeCollection Nodes { get; }
@@ -142,10 +185,9 @@ namespace Telerik.WinControls.UI
 
         public bool Expanded
         {
-            get => expanded;
+            get => Native.IsExpanded;
             set
             {
-                expanded = value;
                 if (value)
                     Native.Expand();
                 else
@@ -180,18 +222,98 @@ namespace Telerik.WinControls.UI
         }
     }
 
+    /// <summary>
+    /// The inner TreeView draws each node's text itself: a check box for a node with CheckType
+    /// CheckBox while CheckBoxes is on, the text, and after it every image child of the node's
+    /// element (made once per node through CreateNodeElement), each after its left padding.
+    /// </summary>
     public class RadTreeView : RadControl
     {
-        internal readonly System.Windows.Forms.TreeView Inner = new System.Windows.Forms.TreeView { Dock = DockStyle.Fill, HideSelection = false };
+        private const int CheckWidth = 16;
+        internal readonly System.Windows.Forms.TreeView Inner = new System.Windows.Forms.TreeView
+        {
+            Dock = DockStyle.Fill, HideSelection = false, DrawMode = TreeViewDrawMode.OwnerDrawText
+        };
+        private bool checkBoxes;
 
         public RadTreeView()
         {
             Nodes = new RadTreeNodeCollection(null, this);
             Controls.Add(Inner);
             Inner.AfterSelect += (s, e) => SelectedNodeChanged?.Invoke(this, new RadTreeViewEventArgs(e.Node?.Tag as RadTreeNode));
+            Inner.DrawNode += Inner_DrawNode;
+            Inner.NodeMouseClick += Inner_NodeMouseClick;
         }
 
         public event EventHandler<RadTreeViewEventArgs> SelectedNodeChanged;
+        public event EventHandler<RadTreeViewEventArgs> NodeCheckedChanged;
+        public event EventHandler<CreateTreeNodeElementEventArgs> CreateNodeElement;
+        public event EventHandler<TreeNodeFormattingEventArgs> NodeFormatting;
+
+        public bool CheckBoxes
+        {
+            get => checkBoxes;
+            set
+            {
+                checkBoxes = value;
+                Inner.Invalidate();
+            }
+        }
+
+        internal void OnNodeChecked(RadTreeNode node)
+        {
+            Inner.Invalidate();
+            NodeCheckedChanged?.Invoke(this, new RadTreeViewEventArgs(node));
+        }
+
+        private bool HasCheckBox(RadTreeNode node) => checkBoxes && node.CheckType == CheckType.CheckBox;
+
+        private void Inner_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
+        {
+            RadTreeNode node = (RadTreeNode)e.Node.Tag;
+            if (e.Button == MouseButtons.Left && HasCheckBox(node) && e.X >= e.Node.Bounds.X && e.X < e.Node.Bounds.X + CheckWidth)
+                node.Checked = !node.Checked;
+        }
+
+        private void Inner_DrawNode(object sender, DrawTreeNodeEventArgs e)
+        {
+            RadTreeNode node = (RadTreeNode)e.Node.Tag;
+            if (node.Element == null)
+            {
+                var args = new CreateTreeNodeElementEventArgs(node);
+                CreateNodeElement?.Invoke(this, args);
+                node.Element = args.NodeElement ?? new TreeNodeElement();
+                node.Element.Data = node;
+            }
+            node.Element.Synchronize();
+            NodeFormatting?.Invoke(this, new TreeNodeFormattingEventArgs(node.Element));
+
+            Graphics g = e.Graphics;
+            Rectangle bounds = e.Bounds;
+            int x = bounds.X;
+            if (HasCheckBox(node))
+            {
+                ControlPaint.DrawCheckBox(g, x + 1, bounds.Y + (bounds.Height - 13) / 2, 13, 13,
+                    ButtonState.Flat | (node.Checked ? ButtonState.Checked : ButtonState.Normal));
+                x += CheckWidth;
+            }
+            Font font = e.Node.NodeFont ?? Inner.Font;
+            Size size = TextRenderer.MeasureText(g, e.Node.Text, font);
+            bool selected = (e.State & TreeNodeStates.Selected) != 0;
+            Color color = selected ? SystemColors.HighlightText : node.ForeColor.IsEmpty ? Inner.ForeColor : node.ForeColor;
+            if (selected)
+                g.FillRectangle(SystemBrushes.Highlight, x, bounds.Y, size.Width, bounds.Height);
+            TextRenderer.DrawText(g, e.Node.Text, font, new Point(x, bounds.Y + (bounds.Height - size.Height) / 2), color);
+            x += size.Width;
+            foreach (TreeNodeImageElement image in node.Element.Children.OfType<TreeNodeImageElement>())
+            {
+                if (image.Image == null)
+                    continue;
+                x += image.Padding.Left;
+                g.DrawImage(image.Image, x, bounds.Y + (bounds.Height - image.Image.Height) / 2);
+                x += image.Image.Width;
+            }
+        }
 
         public RadTreeNodeCollection Nodes { get; }
         public RadTreeViewElement TreeViewElement { get; } = new RadTreeViewElement();
