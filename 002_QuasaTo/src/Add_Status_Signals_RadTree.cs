@@ -177,7 +177,10 @@ namespace QuasaTo
                     foreach (RadTreeNodeFixed root in roots)
                         SetParentExclusion(root);
                     foreach (RadTreeNodeFixed root in roots)
+                    {
                         rtSmw.Nodes.Add(root);
+                        root.Expanded = true;
+                    }
                     RefreshTreeView();
                 });
             }) { IsBackground = true, Name = "LogicTree" }.Start();

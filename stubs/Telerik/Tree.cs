@@ -186,13 +186,13 @@ namespace Telerik.WinControls.UI
         public bool Expanded
         {
             get => Native.IsExpanded;
-            set
+            set => RadTreeView.Unscrolled(TreeView, () =>
             {
                 if (value)
                     Native.Expand();
                 else
                     Native.Collapse();
-            }
+            });
         }
 
         public bool Selected
@@ -211,7 +211,7 @@ namespace Telerik.WinControls.UI
 
         public void EnsureVisible()
         {
-            Native.EnsureVisible();
+            RadTreeView.Unscrolled(TreeView, Native.EnsureVisible);
         }
 
         internal void Attach(RadTreeView tree)
@@ -264,6 +264,23 @@ namespace Telerik.WinControls.UI
         {
             Inner.Invalidate();
             NodeCheckedChanged?.Invoke(this, new RadTreeViewEventArgs(node));
+        }
+
+        /// <summary>
+        /// Runs a change that may expand nodes inside BeginUpdate/EndUpdate: Mono's TreeView then
+        /// redraws instead of scrolling, whose wait for the X server's expose events can hang.
+        /// </summary>
+        internal static void Unscrolled(RadTreeView tree, Action change)
+        {
+            tree?.Inner.BeginUpdate();
+            try
+            {
+                change();
+            }
+            finally
+            {
+                tree?.Inner.EndUpdate();
+            }
         }
 
         private bool HasCheckBox(RadTreeNode node) => checkBoxes && node.CheckType == CheckType.CheckBox;
@@ -321,7 +338,7 @@ namespace Telerik.WinControls.UI
         public RadTreeNode SelectedNode
         {
             get => Inner.SelectedNode?.Tag as RadTreeNode;
-            set => Inner.SelectedNode = value?.Native;
+            set => Unscrolled(this, () => Inner.SelectedNode = value?.Native);
         }
 
         public SelectedNodesCollection SelectedNodes => new SelectedNodesCollection(this);
