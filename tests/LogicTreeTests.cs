@@ -113,6 +113,32 @@ namespace QuasaTo.Tests
                 .Replace("Light_Level [ ]", "Light_Level [x]").Replace("Room_Name [ ]", "Room_Name [x]"), Dump());
         }
 
+        /// <summary>Connected: a checked signal is watched by the stand-in, and its values show on its nodes.</summary>
+        [Fact]
+        public void ValuesTheStandInSetsShowOnTheSignalsNodes()
+        {
+            App.ResetSettings();
+            string smw = StandIn.CopySample();
+            using (var controller = new StandIn(smw))
+            {
+                form = App.Start();
+                ConnectTests.Open(form, smw);
+                Assert.True(Ui.WaitFor(() => Tree.rtSmw.Nodes.Count != 0));
+                ConnectTests.PortSettings(form, "TCP/IP", "127.0.0.1", controller.Port.ToString());
+                Ui.Post(() => Priv.Click(form, "menuConnect"));
+                Assert.True(Ui.WaitFor(() => ConnectTests.Connected(form) == "Connected"));
+
+                Ui.Run(() => Node("Light_Level").Checked = true);
+                Assert.NotNull(controller.WaitLog("recv: dbgsignal 2 on"));
+                controller.Send("setsig 2 300");
+                Assert.True(Ui.WaitFor(() => Node("Light_Level").Text == "Light_Level = 300" && Node("Light_Level").RightImageIndex == 2));
+                controller.Send("setsig 1 1");
+                Assert.True(Ui.WaitFor(() => Node("Light_On", 0).RightImageIndex == 1 && Node("Light_On", 1).RightImageIndex == 1));
+                controller.Send("setsig 1 0");
+                Assert.True(Ui.WaitFor(() => Node("Light_On", 0).RightImageIndex == 0 && Node("Light_On", 1).RightImageIndex == 0));
+            }
+        }
+
         [Fact]
         public void ExcludingFromTheTreeAndTheStatusMenuMarksSignalsAndTheirParents()
         {
