@@ -315,12 +315,13 @@ namespace Telerik.WinControls.UI
                 x += CheckWidth;
             }
             Font font = e.Node.NodeFont ?? Inner.Font;
-            Size size = TextRenderer.MeasureText(g, e.Node.Text, font);
+            const TextFormatFlags flags = TextFormatFlags.NoPrefix | TextFormatFlags.NoPadding | TextFormatFlags.SingleLine | TextFormatFlags.VerticalCenter;
+            Size size = TextRenderer.MeasureText(g, e.Node.Text, font, Size.Empty, flags);
             bool selected = (e.State & TreeNodeStates.Selected) != 0;
             Color color = selected ? SystemColors.HighlightText : node.ForeColor.IsEmpty ? Inner.ForeColor : node.ForeColor;
             if (selected)
                 g.FillRectangle(SystemBrushes.Highlight, x, bounds.Y, size.Width, bounds.Height);
-            TextRenderer.DrawText(g, e.Node.Text, font, new Point(x, bounds.Y + (bounds.Height - size.Height) / 2), color);
+            TextRenderer.DrawText(g, e.Node.Text, font, new Rectangle(x, bounds.Y, size.Width, bounds.Height), color, flags);
             x += size.Width;
             foreach (TreeNodeImageElement image in node.Element.Children.OfType<TreeNodeImageElement>())
             {
