@@ -169,7 +169,8 @@ namespace QuasaTo.Tests
         [Fact]
         public void SignalRoutingListsEachPlaceOfTheSignalAndGoToSelectsItsNode()
         {
-            StartAndOpen(Sample(edit: smw => smw.Replace("I1=4", "I1=4\nPI1=Trigger")));
+            string sig = Sample(edit: smw => smw.Replace("I1=4", "I1=4\nPI1=Trigger"));
+            StartAndOpen(sig);
             string[] lists = null;
             void AnswerAndGoTo(string list) => Ui.Answer(f =>
             {
@@ -197,6 +198,25 @@ namespace QuasaTo.Tests
             });
             Assert.Equal("S-1;Keypad Buttons;O1;", lists[0]);
             Assert.True(Ui.Run(() => Node("Light_On", 0).Selected));
+
+            // The Trace Window's rows come from the controller stand-in.
+            using (var controller = new StandIn(Path.ChangeExtension(sig, "smw")))
+            {
+                ConnectTests.PortSettings(form, "TCP/IP", "127.0.0.1", controller.Port.ToString());
+                Ui.Post(() => Priv.Click(form, "menuConnect"));
+                Assert.True(Ui.WaitFor(() => ConnectTests.Connected(form) == "Connected"));
+                controller.Send("setsig 1 1");
+                int LightOnRow() => Enumerable.Range(0, form.listTrace.Count).Where(i => form.listTrace[i].signal?.name == "Light_On").DefaultIfEmpty(-1).First();
+                Assert.True(Ui.WaitFor(() => LightOnRow() >= 0));
+                AnswerAndGoTo("lvRouting");
+                Ui.Run(() =>
+                {
+                    Priv.Get<ListView>(form, "lvTrace").SelectedIndices.Add(LightOnRow());
+                    Priv.Click(form, "menuTraceShowSignalRouting");
+                });
+                Assert.Equal("S-2, S-1;Scene Logic;Trigger;Turns the scene on with the light", lists[1]);
+                Assert.True(Ui.Run(() => Node("Light_On", 1).Selected));
+            }
         }
 
         [Fact]
