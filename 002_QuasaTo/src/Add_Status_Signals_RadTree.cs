@@ -175,8 +175,6 @@ namespace QuasaTo
                     }
                     signalmap = map;
                     foreach (RadTreeNodeFixed root in roots)
-                        SetParentExclusion(root);
-                    foreach (RadTreeNodeFixed root in roots)
                     {
                         rtSmw.Nodes.Add(root);
                         root.Expanded = true;
