@@ -49,7 +49,7 @@ namespace QuasaTo
             lvStatus.Refresh();
             lvStatus_SelectedIndexChanged(lvStatus, Empty);
 
-            nameSIGFile = null;
+            nameSIGFile = nameSMWFile = null;
             SetCaption();
 
             if (mruManager == null)
@@ -436,6 +436,7 @@ namespace QuasaTo
                 sw.Close();
             }
             nameSIGFile = null;
+            dictBookmarks.Clear();
             loadedBookmark = null;
             SetCaption();
             dlgStatusAddTreeview?.AbortLoad();
