@@ -116,7 +116,7 @@ namespace QuasaTo
         internal object lockView = new object();
         private int selectedSigType = -1;
 
-        private readonly char[] imageMap = { 'L', 'H', 'A', 'S', 'L', 'H', 'A', 'S', 'T', 'U' };
+        private readonly char[] imageMap = { 'L', 'H', 'A', 'S', 'L', 'H', 'A', 'S', 'T', 'U', 'X' };
 
         /// <summary>
         /// theMainForm is set before InitializeComponent so that code run during component setup
