@@ -18,6 +18,7 @@ namespace QuasaTo.Tests
             {
                 Application.EnableVisualStyles();
                 var f = new MainForm();
+                Ui.Context.MainForm = f;
                 f.Show();
                 return f;
             });
@@ -30,6 +31,7 @@ namespace QuasaTo.Tests
             Ui.Run(() => form.Close());
             for (int i = 0; i < 100 && !form.IsDisposed; i++)
                 System.Threading.Thread.Sleep(50);
+            Ui.EndThread();
         }
     }
 }

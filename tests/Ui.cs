@@ -15,6 +15,14 @@ namespace QuasaTo.Tests
     static class Ui
     {
         private static Control marshal;
+        private static Thread thread;
+
+        /// <summary>
+        /// The UI thread's application context. Its MainForm is the program's window, as in
+        /// Program.Main: Mono posts the quit of Application.Exit to the thread of the context's
+        /// main form (else to the first UI thread), so the loop ends when the program closes.
+        /// </summary>
+        public static ApplicationContext Context;
         private static readonly Queue<Func<Form, bool>> answers = new Queue<Func<Form, bool>>();
         public static readonly List<string> Messages = new List<string>();
 
@@ -26,21 +34,25 @@ namespace QuasaTo.Tests
         {
             var ready = new ManualResetEvent(false);
             Control c = null;
-            var thread = new Thread(() =>
+            thread = new Thread(() =>
             {
                 c = new Control();
                 c.CreateControl();
                 var timer = new System.Windows.Forms.Timer { Interval = 50 };
                 timer.Tick += (s, e) => AnswerDialogs();
                 timer.Start();
+                Context = new ApplicationContext();
                 ready.Set();
-                Application.Run();
+                Application.Run(Context);
             }) { IsBackground = true };
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             ready.WaitOne();
             marshal = c;
         }
+
+        /// <summary>Waits until the UI thread's message loop has ended.</summary>
+        public static bool EndThread() => thread.Join(10000);
 
         public static T Run<T>(Func<T> func)
         {
