@@ -69,9 +69,10 @@ namespace QuasaTo {
       List<MainForm.Signal> signals = new List<MainForm.Signal>();
       foreach (int idx in this.lvSignal.SelectedIndices)
         signals.Add(this.mainForm.setSignal.Values[idx]);
+      // The selection is cleared while its rows still exist, since clearing reads them.
+      this.lvSignal.SelectedIndices.Clear();
       foreach (MainForm.Signal sig in signals)
         this.mainForm.SetSignalStatus(sig, true, false);
-      this.lvSignal.SelectedIndices.Clear();
       UpdateLists();
     }
     //
@@ -79,18 +80,18 @@ namespace QuasaTo {
     //
     private void btnAddAll_Click(object sender, System.EventArgs e) {
       // A copy is enumerated, since each call removes its signal from setSignal.
+      this.lvSignal.SelectedIndices.Clear();
       foreach (MainForm.Signal sig in new List<MainForm.Signal>(this.mainForm.setSignal.Values))
         this.mainForm.SetSignalStatus(sig, true, false);
-      this.lvSignal.SelectedIndices.Clear();
       UpdateLists();
     }
     //
     // Remove All button pressed
     //
     private void btnRemoveAll_Click(object sender, System.EventArgs e) {
+      this.lvStatus.SelectedIndices.Clear();
       foreach (MainForm.Signal sig in new List<MainForm.Signal>(this.mainForm.setStatus.Values))
         this.mainForm.SetSignalStatus(sig, false, false);
-      this.lvStatus.SelectedIndices.Clear();
       UpdateLists();
     }
     //
@@ -101,9 +102,10 @@ namespace QuasaTo {
       List<MainForm.Signal> signals = new List<MainForm.Signal>();
       foreach (int idx in this.lvStatus.SelectedIndices)
         signals.Add(this.mainForm.setStatus.Values[idx]);
+      // The selection is cleared while its rows still exist, since clearing reads them.
+      this.lvStatus.SelectedIndices.Clear();
       foreach (MainForm.Signal sig in signals)
         this.mainForm.SetSignalStatus(sig, false, false);
-      this.lvStatus.SelectedIndices.Clear();
       UpdateLists();
     }
 
