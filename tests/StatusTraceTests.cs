@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -51,9 +53,27 @@ namespace QuasaTo.Tests
         {
             string path = Path.Combine(Path.GetDirectoryName(StandIn.CopySample()), "saved.txt");
             Ui.Run(() => Priv.Get<SaveFileDialog>(form, dialog).FileName = path);
-            Ui.Answer(f => { ((Button)f.AcceptButton).PerformClick(); return true; });
+            Ui.Answer(Accept);
             Click(form, menu);
             return path;
+        }
+
+        /// <summary>How many lines of the stand-in's log contain the text.</summary>
+        private static int Count(StandIn controller, string text)
+        {
+            var log = Priv.Get<List<string>>(controller, "log");
+            lock (log)
+                return log.Count(l => l.Contains(text));
+        }
+
+        private static T Value<T>(MainForm form, string signal) => Ui.Run(() => (T)form.setStatus[signal].value);
+
+        private static bool Is(MainForm form, string signal, object value) => Equals(form.setStatus[signal].value, value);
+
+        private static bool Accept(Form f)
+        {
+            ((Button)f.AcceptButton).PerformClick();
+            return true;
         }
 
         private static Func<Form, bool> Press(string button) => f => { Priv.Get<Button>(f, button).PerformClick(); return true; };
@@ -113,7 +133,141 @@ namespace QuasaTo.Tests
                     Assert.Empty(Rows(form, "lvStatus"));
                     Assert.NotNull(controller.WaitLog("recv: dbgsignal 3 off"));
                 }
-                catch (Exception e) { Console.WriteLine("ORIG: " + e); throw; }
+                finally
+                {
+                    App.Close(form);
+                }
+            }
+        }
+
+        [Fact]
+        public void SignalsAreSetFromTheStatusWindowAndComeBack()
+        {
+            string smw = StandIn.CopySample();
+            using (var controller = new StandIn(smw))
+            {
+                MainForm form = Start(controller, smw);
+                try
+                {
+                    Ui.Answer(f => Press("btnAddAll")(f) && Press("btnClose")(f));
+                    Click(form, "menuStatusAddSignal");
+                    SelectRows(form, "lvStatus", "Light_On");
+                    Click(form, "menuSignalHigh");
+                    Assert.True(Ui.WaitFor(() => Is(form, "Light_On", true)));
+                    Click(form, "menuSignalLow");
+                    Assert.True(Ui.WaitFor(() => Is(form, "Light_On", false)));
+                    Click(form, "menuPulseHigh");
+                    Click(form, "menuPulseLow");
+                    Assert.True(Ui.WaitFor(() => Is(form, "Light_On", true)));
+                    Assert.NotNull(controller.WaitLog("recv: setsig 1 p01"));
+                    Assert.NotNull(controller.WaitLog("recv: setsig 1 i01"));
+
+                    // The toolbar box: Return, then the focus leaves the box (a bad value last:
+                    // under Mono its error label pushes the box into the overflow).
+                    Action<string, string> box = (signal, text) =>
+                    {
+                        SelectRows(form, "lvStatus", signal);
+                        Ui.Run(() =>
+                        {
+                            var tstxt = Priv.Get<ToolStripTextBox>(form, "tstxtStatusValue");
+                            tstxt.Text = text;
+                            Priv.Call(form, "tstxtValue_KeyUp", tstxt, new KeyEventArgs(Keys.Return));
+                            var e = new System.ComponentModel.CancelEventArgs();
+                            Priv.Call(form, "tstxtValue_Validating", tstxt, e);
+                            if (!e.Cancel)
+                                Priv.Call(form, "tstxtValue_Validated", tstxt, EventArgs.Empty);
+                        });
+                    };
+                    box("Light_Level", "25%");
+                    Assert.True(Ui.WaitFor(() => Is(form, "Light_Level", 16383)));
+                    box("Room_Name", "Yo");
+                    Assert.True(Ui.WaitFor(() => Texts(form, "lvStatus").Contains("Room_Name = Yo")));
+                    Ui.Answer(f => { ((ModifySerialSignal)f).txtValue.Text = "Hi"; return Accept(f); });
+                    Click(form, "menuSetSerial");
+                    Assert.True(Ui.WaitFor(() => Texts(form, "lvStatus").Contains("Room_Name = Hi")));
+                    box("Light_Level", "70000");
+                    Assert.True(Ui.Run(() => Priv.Get<ToolStripLabel>(form, "tslblStatusError").Available));
+                    Ui.Answer(f => { ((ModifyAnalogSignal)f).txtValue.Text = "0x100"; return Accept(f); });
+                    Click(form, "menuSetAnalog");
+                    Assert.True(Ui.WaitFor(() => Is(form, "Light_Level", 256)));
+                    Assert.Equal(2, Count(controller, "recv: setsig 2 "));
+                }
+                finally
+                {
+                    App.Close(form);
+                }
+            }
+        }
+
+        [Fact]
+        public void TraceWindowShowsFiltersSavesAndLogsChanges()
+        {
+            string smw = StandIn.CopySample();
+            using (var controller = new StandIn(smw))
+            {
+                MainForm form = Start(controller, smw);
+                try
+                {
+                    var trace = form.listTrace;
+                    controller.Send("setsig 5 1");
+                    controller.Send("trace Hello");
+                    Assert.True(Ui.WaitFor(() => trace.Count == 2));
+                    Assert.Equal(System.Drawing.Color.Red, Ui.Run(() => Priv.Get<ListView>(form, "lvTrace").Items[1].ForeColor));
+
+                    Click(form, "menuTraceStatusWindow");
+                    Assert.NotNull(controller.WaitLog("recv: dbgsignal all off"));
+                    controller.Send("setsig 2 5");
+                    Click(form, "menuTraceAllSignals");
+                    Assert.True(Ui.WaitFor(() => Count(controller, "recv: dbgsignal all on") == 2));
+                    controller.Send("setsig 2 6");
+                    Assert.True(Ui.WaitFor(() => trace.Count == 3));
+
+                    // Analogs, serials and module signals left out; then pause.
+                    Click(form, "menuShowAnalogs");
+                    Click(form, "menuShowSerials");
+                    controller.Send("setsig 2 7");
+                    controller.Send("setsig 3 \"x\"");
+                    controller.Send("setsig 6 1");
+                    controller.Send("setsig 5 0");
+                    Assert.True(Ui.WaitFor(() => trace.Count == 4));
+                    Click(form, "menuTracePause");
+                    controller.Send("setsig 5 1");
+                    Assert.True(Ui.WaitFor(() => Is(form, "Panel_Press", true)));
+                    Click(form, "menuTracePause");
+                    Click(form, "menuModuleTrace");
+                    controller.Send("setsig 6 0");
+                    Assert.True(Ui.WaitFor(() => trace.Count == 5));
+                    Assert.Equal(new[] { "Panel_Press", "Hello", "Light_Level = 6", "Panel_Press", "::1-RMC3:1:DigInContactor_2x0003" }, Rows(form, "lvTrace"));
+
+                    string saved = SaveAs(form, "sfTrace", "menuTraceSaveToDisk");
+                    Assert.Equal(new[] { "(H) Panel_Press", "(X) Hello", "(A) Light_Level = 6", "(L) Panel_Press", "(L) ::1-RMC3:1:DigInContactor_2x0003" }, File.ReadAllLines(saved));
+                    string logged = SaveAs(form, "sfLog", "menuTraceLogTrace");
+                    controller.Send("trace Logged");
+                    Assert.True(Ui.WaitFor(() => trace.Count == 6));
+                    Click(form, "menuTraceLogTrace");
+                    Assert.Equal(new[] { "(X) Logged" }, File.ReadAllLines(logged));
+
+                    Click(form, "menuTraceTimeStamp");
+                    Click(form, "menuInsertTimeStamp");
+                    string[] rows = Rows(form, "lvTrace");
+                    Assert.Matches(@"^Panel_Press \(\d\d/\d\d/\d\d \d\d:\d\d:\d\d:\d{3}\)$", rows[0]);
+                    Assert.Matches(@"^\d\d/\d\d/\d\d \d\d:\d\d:\d\d:\d{3}$", rows[6]);
+                    Click(form, "menuTraceScrollLock");
+                    Assert.Equal("SCROLL LOCK", Ui.Run(() => Priv.Get<ToolStripStatusLabel>(form, "ssScrollLock").Text));
+                    Ui.Run(() => Priv.Call(form, "timerFlash_Tick", null, EventArgs.Empty));
+                    Assert.Equal("", Ui.Run(() => Priv.Get<ToolStripStatusLabel>(form, "ssScrollLock").Text));
+                    Click(form, "menuTraceScrollLock");
+
+                    SelectRows(form, "lvTrace", "Light_Level");
+                    Click(form, "menuStatusAddSelectedSignals");
+                    Assert.Contains("Light_Level", form.setStatus.Keys);
+                    Assert.NotNull(controller.WaitLog("recv: dbgsignal 2 on"));
+                    SelectRows(form, "lvTrace", "Panel_Press");
+                    Click(form, "menuTraceExcludeSelectSignals");
+                    Assert.NotNull(controller.WaitLog("recv: dbgsignal 5 ignore on"));
+                    Click(form, "menuTraceClear");
+                    Assert.Empty(Rows(form, "lvTrace"));
+                }
                 finally
                 {
                     App.Close(form);
