@@ -76,6 +76,29 @@ namespace QuasaTo.Tests
             return true;
         }
 
+        /// <summary>Answers the bookmark name prompt.</summary>
+        private static Func<Form, bool> Name(string name) => f =>
+        {
+            Control[] all = f.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(c.Controls.Cast<Control>())).ToArray();
+            all.OfType<TextBox>().First().Text = name;
+            (f.AcceptButton as Button ?? all.OfType<Button>().First(b => b.Text == "OK")).PerformClick();
+            return true;
+        };
+
+        /// <summary>Clicks a bookmark's entry in the Bookmarks menu or in its Replace or Delete menu.</summary>
+        private static void Bookmark(MainForm form, string menu, string name) => Ui.Run(() =>
+        {
+            Priv.Call(form, "menuBookmarks_DropDownOpening", null, EventArgs.Empty);
+            Priv.Get<ToolStripMenuItem>(form, menu).DropDownItems.Cast<ToolStripItem>().Last(i => i.Text == name).PerformClick();
+        });
+
+        /// <summary>Clicks a button once the answer has returned, for a button that asks for confirmation.</summary>
+        private static Func<Form, bool> Post(string button) => f =>
+        {
+            f.BeginInvoke((Action)(() => Priv.Get<Button>(f, button).PerformClick()));
+            return true;
+        };
+
         private static Func<Form, bool> Press(string button) => f => { Priv.Get<Button>(f, button).PerformClick(); return true; };
 
         [Fact]
@@ -267,6 +290,187 @@ namespace QuasaTo.Tests
                     Assert.NotNull(controller.WaitLog("recv: dbgsignal 5 ignore on"));
                     Click(form, "menuTraceClear");
                     Assert.Empty(Rows(form, "lvTrace"));
+                }
+                finally
+                {
+                    App.Close(form);
+                }
+            }
+        }
+
+        [Fact]
+        public void ExclusionsAreToldToTheController()
+        {
+            string smw = StandIn.CopySample();
+            using (var controller = new StandIn(smw))
+            {
+                MainForm form = Start(controller, smw);
+                try
+                {
+                    Assert.NotNull(controller.WaitLog("recv: dbgsignal 4 ignore on"));   // Scene_Out, from the .ctm
+                    string steps = "";
+                    // The confirmations come after each answer returns (the answering timer does not nest).
+                    Ui.Answer(f =>
+                    {
+                        Select(f, "lvInclude", "Light_On");
+                        Press("btnExclude")(f);
+                        Select(f, "lvExclude", "Scene_Out");
+                        Press("btnInclude")(f);
+                        steps += string.Join(",", Texts(f, "lvExclude"));
+                        return Post("btnExcludeAll")(f);
+                    });
+                    Ui.Answer(DialogResult.OK);
+                    Ui.Answer(Post("btnIncludeAll"));
+                    Ui.Answer(DialogResult.Cancel);
+                    Ui.Answer(f => { steps += " " + Texts(f, "lvInclude").Length + "/" + Texts(f, "lvExclude").Length; return Post("btnIncludeAll")(f); });
+                    Ui.Answer(DialogResult.OK);
+                    Ui.Answer(f => { steps += " " + Texts(f, "lvInclude").Length + "/" + Texts(f, "lvExclude").Length; return Press("btnClose")(f); });
+                    Click(form, "menuTraceExcludeSignals");
+                    Assert.Equal("Light_On 0/6 6/0", steps);
+                    Assert.Equal(new[] { "Are you sure you want to exclude all signals?", "Are you sure you want to include all signals?",
+                        "Are you sure you want to include all signals?" }, Ui.TakeMessages());
+                    Assert.NotNull(controller.WaitLog("recv: dbgsignal 4 ignore off"));
+                    Assert.Equal("", Ui.Run(() => Priv.Get<ToolStripStatusLabel>(form, "ssExclusions").Text));
+
+                    // From the Status Window's menu: the controller stops and resumes reporting.
+                    SelectRows(form, "lvStatus", "Light_On");
+                    Click(form, "cmenuStatusExcludeSignalFromTrace");
+                    Assert.Equal(4, Ui.Run(() => Priv.Get<ListView>(form, "lvStatus").Items[0].ImageIndex));
+                    Assert.Equal("Exclusions", Ui.Run(() => Priv.Get<ToolStripStatusLabel>(form, "ssExclusions").Text));
+                    Assert.True(Ui.WaitFor(() => Count(controller, "recv: dbgsignal 1 ignore on") == 2));
+                    controller.Send("setsig 1 1");
+                    controller.Send("setsig 5 1");
+                    Assert.True(Ui.WaitFor(() => Is(form, "Panel_Press", true)));
+                    Assert.False(Value<bool>(form, "Light_On"));
+                    Click(form, "cmenuStatusIncludeSignalInTrace");
+                    Assert.True(Ui.WaitFor(() => Count(controller, "recv: dbgsignal 1 ignore off") == 2));
+                    controller.Send("setsig 1 0");
+                    controller.Send("setsig 1 1");
+                    Assert.True(Ui.WaitFor(() => Is(form, "Light_On", true)));
+                    Assert.Equal("", Ui.Run(() => Priv.Get<ToolStripStatusLabel>(form, "ssExclusions").Text));
+                }
+                finally
+                {
+                    App.Close(form);
+                }
+            }
+        }
+
+        [Fact]
+        public void IncomingDataIsShownCopiedSavedAndLogged()
+        {
+            string smw = StandIn.CopySample();
+            using (var controller = new StandIn(smw))
+            {
+                MainForm form = Start(controller, smw);
+                try
+                {
+                    controller.Send("print Hello data");
+                    Assert.True(Ui.WaitFor(() => Texts(form, "lvData").Contains("Hello data")));
+                    Click(form, "menuDataSelectAll");
+                    string[] rows = Rows(form, "lvData");
+                    Assert.Equal(rows.Length, Ui.Run(() => Priv.Get<ListView>(form, "lvData").SelectedIndices.Count));
+                    Click(form, "menuDataCopy");
+                    Assert.Equal(string.Concat(rows.Select(r => r + Environment.NewLine)), Ui.Run(() => Clipboard.GetText()));
+                    string saved = SaveAs(form, "sfData", "menuDataSaveToDisk");
+                    Assert.Equal(rows, File.ReadAllLines(saved));
+
+                    string logged = SaveAs(form, "sfLog", "menuDataLogData");
+                    controller.Send("print Logged line");
+                    Assert.True(Ui.WaitFor(() => Texts(form, "lvData").Contains("Logged line")));
+                    Click(form, "menuDataLogData");
+                    Assert.Equal(new[] { "S: Logged line" }, File.ReadAllLines(logged));
+                    Click(form, "menuDataClear");
+                    Assert.Empty(Rows(form, "lvData"));
+                }
+                finally
+                {
+                    App.Close(form);
+                }
+            }
+        }
+
+        [Fact]
+        public void BookmarksAreAddedLoadedChangedAndKeptInTheCtm()
+        {
+            string smw = StandIn.CopySample();
+            using (var controller = new StandIn(smw))
+            {
+                MainForm form = Start(controller, smw);
+                try
+                {
+                    Ui.Answer(Name("Morning"));
+                    Click(form, "menuBookmarkAdd");
+                    Ui.Answer(Name("Evening"));
+                    Ui.Answer(DialogResult.OK);
+                    Ui.Answer(Name("Night"));
+                    Click(form, "menuBookmarkAdd");
+                    Assert.Equal(new[] { "That name is already in use.  Do you want to select a different name?" }, Ui.TakeMessages());
+
+                    Bookmark(form, "menuBookmarks", "Evening");
+                    Assert.Equal(new[] { "Light_Level", "Room_Name" }, form.setStatus.Keys);
+                    Assert.EndsWith(" [Evening]", Ui.Run(() => form.Text));
+                    Click(form, "menuBookmarkClearStatus");
+                    Bookmark(form, "menuBookmarks", "Morning");
+                    Assert.Equal(new[] { "Light_Level", "Light_On", "Panel_Press", "Room_Name" }, form.setStatus.Keys);
+                    Assert.NotNull(controller.WaitLog("recv: dbgsignal 3 on"));
+                    Ui.Answer(DialogResult.OK);
+                    Bookmark(form, "menuBookmarkModify", "Night");
+                    SelectRows(form, "lvStatus", "Room_Name");
+                    Click(form, "menuStatusRemoveSignal");
+                    Assert.EndsWith(" [Morning*]", Ui.Run(() => form.Text));
+                    Ui.Answer(DialogResult.OK);
+                    Bookmark(form, "menuBookmarkDelete", "Morning");
+                }
+                finally
+                {
+                    App.Close(form);
+                }
+            }
+            MainForm again = App.Start();
+            try
+            {
+                ConnectTests.Open(again, smw);
+                var bookmarks = Priv.Get<System.Collections.Generic.SortedDictionary<string, System.Collections.Generic.SortedList<string, MainForm.Signal>>>(again, "dictBookmarks");
+                Assert.Equal(new[] { "Evening", "Night" }, bookmarks.Keys);
+                Assert.Equal(new[] { "Light_Level", "Light_On", "Panel_Press", "Room_Name" }, bookmarks["Night"].Keys);
+                Bookmark(again, "menuBookmarkDelete", "All");
+                Assert.Empty(bookmarks);
+            }
+            finally
+            {
+                App.Close(again);
+            }
+        }
+
+        [Fact]
+        public void ResetRebootAndAStoppedProgramRestartTheLink()
+        {
+            string smw = StandIn.CopySample();
+            using (var controller = new StandIn(smw))
+            {
+                MainForm form = Start(controller, smw);
+                try
+                {
+                    // Each restart asks for the status values again; the controller's are back at zero.
+                    controller.Send("setsig 1 1");
+                    Assert.True(Ui.WaitFor(() => Is(form, "Light_On", true)));
+                    Click(form, "menuResetControlSystem");
+                    Assert.NotNull(controller.WaitLog("recv: progreset"));
+                    Assert.True(Ui.WaitFor(() => Is(form, "Light_On", false)));
+
+                    controller.Send("setsig 1 1");
+                    Assert.True(Ui.WaitFor(() => Is(form, "Light_On", true)));
+                    controller.Send("restart");
+                    Assert.True(Ui.WaitFor(() => Is(form, "Light_On", false), 30000));
+                    Assert.Equal("Connected", Ui.Run(() => ConnectTests.Connected(form)));
+
+                    Ui.Post(() => Priv.Click(form, "menuReboot"));
+                    Assert.NotNull(controller.WaitLog("recv: stopprogram"));
+                    Assert.NotNull(controller.WaitLog("recv: reboot"));
+                    Assert.True(Ui.WaitFor(() => ConnectTests.Connected(form) == "Disconnected"));
+                    Assert.True(Ui.WaitFor(() => ConnectTests.Connected(form) == "Connected" && Count(controller, "connected 127.0.0.1") == 2, 40000));
+                    Assert.True(Ui.WaitFor(() => form.setStatus.Values.All(s => s.value != null)));
                 }
                 finally
                 {
