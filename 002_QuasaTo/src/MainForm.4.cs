@@ -752,6 +752,7 @@ namespace QuasaTo
                     30, false)) != null;
                 if (bMatch)
                 {
+                    threadReader = null;
                     RestartConnection();
                     restartDone = true;
                     return;

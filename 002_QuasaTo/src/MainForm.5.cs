@@ -936,8 +936,7 @@ namespace QuasaTo
             // Create the Debug Reader thread
             if (threadReader == null)
             {
-                // A new reader starts only when StopConnection has cleared the old one. After a
-                // forced stop the old thread is reused.
+                // A new reader starts only when StopConnection has cleared the old one.
                 threadReader = new Thread(doCommRead) {Priority = ThreadPriority.AboveNormal, Name = "Reader"};
                 threadReader.Start();
             }
