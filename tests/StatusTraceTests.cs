@@ -421,6 +421,8 @@ namespace QuasaTo.Tests
                     Assert.EndsWith(" [Morning*]", Ui.Run(() => form.Text));
                     Ui.Answer(DialogResult.OK);
                     Bookmark(form, "menuBookmarkDelete", "Morning");
+                    Assert.Equal(new[] { "Are you sure you want to replace bookmark 'Night'?", "Are you sure you want to delete bookmark 'Morning'?" },
+                        Ui.TakeMessages());
                 }
                 finally
                 {
