@@ -24,19 +24,6 @@ namespace QuasaTo.Tests
         internal static void Set(object o, string name, object value) =>
             typeof(MainForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
 
-        /// <summary>Copies the sample program to a new folder; returns its .smw path.</summary>
-        internal static string Sample()
-        {
-            string data = Path.GetFullPath(Path.Combine(typeof(ReaderTests).Assembly.Location, "../../../../data"));
-            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            Directory.CreateDirectory(dir);
-            foreach (string ext in new[] { ".smw", ".sig", ".ctm" })
-                File.Copy(Path.Combine(data, "sample" + ext), Path.Combine(dir, "sample" + ext));
-            File.SetLastWriteTime(Path.Combine(dir, "sample.smw"), DateTime.Now.AddMinutes(-1));
-            File.SetLastWriteTime(Path.Combine(dir, "sample.sig"), DateTime.Now);
-            return Path.Combine(dir, "sample.smw");
-        }
-
         /// <summary>Everything the program has sent so far (read on a background thread).</summary>
         private static readonly StringBuilder sent = new StringBuilder();
 
@@ -51,7 +38,7 @@ namespace QuasaTo.Tests
         {
             App.ResetSettings();
             MainForm form = App.Start();
-            Ui.Run(() => Priv.Call(form, "DoOpen", Sample()));
+            Ui.Run(() => Priv.Call(form, "DoOpen", StandIn.CopySample()));
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             var near = new TcpClient();
