@@ -142,35 +142,35 @@ namespace QuasaTo.Tests
                     Select(f, "lvSignal", "Light_Level", "Light_On", "Room_Name");
                     Press("btnAdd")(f);
                     return Press("btnClose")(f);
-            });
-            Click(form, "menuStatusAddSignal");
-            Assert.Equal("Light_Level,Light_On,Room_Name 3 0/6 6/0", steps);
-            Assert.Equal(new[] { "Light_Level", "Light_On", "Room_Name" }, form.setStatus.Keys);
-            Assert.NotNull(controller.WaitLog("recv: dbgsignal 5 off"));
-            Assert.NotNull(controller.WaitLog("recv: dbgsignal 3 sync"));
-            controller.Send("setsig 1 1");
-            controller.Send("setsig 2 32768");
-            controller.Send("setsig 3 \"AB\\r\"");
-            Assert.True(Ui.WaitFor(() => Texts(form, "lvStatus").Contains("Room_Name = AB\\r")));
-            Assert.Equal(new[] { "Light_Level = 32768", "Light_On", "Room_Name = AB\\r" }, Rows(form, "lvStatus"));
-            Assert.True(Ui.WaitFor(() => Priv.Get<ToolStripProgressBar>(form, "ssSyncProgress").Value == 100
-                && Priv.Get<ListView>(form, "lvStatus").Cursor == Cursors.Default));
-            Assert.True(Ui.Run(() => Priv.Get<ListView>(form, "lvStatus").Items[1].ImageIndex == 1));
+                });
+                Click(form, "menuStatusAddSignal");
+                Assert.Equal("Light_Level,Light_On,Room_Name 3 0/6 6/0", steps);
+                Assert.Equal(new[] { "Light_Level", "Light_On", "Room_Name" }, form.setStatus.Keys);
+                Assert.NotNull(controller.WaitLog("recv: dbgsignal 5 off"));
+                Assert.NotNull(controller.WaitLog("recv: dbgsignal 3 sync"));
+                controller.Send("setsig 1 1");
+                controller.Send("setsig 2 32768");
+                controller.Send("setsig 3 \"AB\\r\"");
+                Assert.True(Ui.WaitFor(() => Texts(form, "lvStatus").Contains("Room_Name = AB\\r")));
+                Assert.Equal(new[] { "Light_Level = 32768", "Light_On", "Room_Name = AB\\r" }, Rows(form, "lvStatus"));
+                Assert.True(Ui.WaitFor(() => Priv.Get<ToolStripProgressBar>(form, "ssSyncProgress").Value == 100
+                    && Priv.Get<ListView>(form, "lvStatus").Cursor == Cursors.Default));
+                Assert.True(Ui.Run(() => Priv.Get<ListView>(form, "lvStatus").Items[1].ImageIndex == 1));
 
-            Click(form, "menuShowStringsAsHex");
-            Click(form, "menuShowAnalogsAsPercentage");
-            Assert.Equal(new[] { $"Light_Level = {32768 / 65535.0:p0}", "Light_On", "Room_Name = [41][42][0D]" }, Rows(form, "lvStatus"));
+                Click(form, "menuShowStringsAsHex");
+                Click(form, "menuShowAnalogsAsPercentage");
+                Assert.Equal(new[] { $"Light_Level = {32768 / 65535.0:p0}", "Light_On", "Room_Name = [41][42][0D]" }, Rows(form, "lvStatus"));
 
-            string saved = SaveAs(form, "sfStatus", "menuStatusSave");
-            Assert.Equal(new[] { $"(A) Light_Level = {32768 / 65535.0:p0}", "(H) Light_On", "(S) Room_Name = [41][42][0D]" }, File.ReadAllLines(saved));
+                string saved = SaveAs(form, "sfStatus", "menuStatusSave");
+                Assert.Equal(new[] { $"(A) Light_Level = {32768 / 65535.0:p0}", "(H) Light_On", "(S) Room_Name = [41][42][0D]" }, File.ReadAllLines(saved));
 
-            SelectRows(form, "lvStatus", "Light_Level");
-            Click(form, "menuStatusRemoveSignal");
-            Assert.Equal(new[] { "Light_On", "Room_Name = [41][42][0D]" }, Rows(form, "lvStatus"));
-            Assert.NotNull(controller.WaitLog("recv: dbgsignal 2 off"));
-            Click(form, "menuStatusRemoveAllSignals");
-            Assert.Empty(Rows(form, "lvStatus"));
-            Assert.NotNull(controller.WaitLog("recv: dbgsignal 3 off"));
+                SelectRows(form, "lvStatus", "Light_Level");
+                Click(form, "menuStatusRemoveSignal");
+                Assert.Equal(new[] { "Light_On", "Room_Name = [41][42][0D]" }, Rows(form, "lvStatus"));
+                Assert.NotNull(controller.WaitLog("recv: dbgsignal 2 off"));
+                Click(form, "menuStatusRemoveAllSignals");
+                Assert.Empty(Rows(form, "lvStatus"));
+                Assert.NotNull(controller.WaitLog("recv: dbgsignal 3 off"));
             });
         }
 
