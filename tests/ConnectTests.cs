@@ -1,4 +1,8 @@
+using System;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Windows.Forms;
 using Xunit;
 
@@ -10,10 +14,11 @@ namespace QuasaTo.Tests
         internal static void Open(MainForm form, string smw) => Ui.Run(() => Priv.Call(form, "DoOpen", smw));
 
         /// <summary>Edit > Port Settings, filled in and confirmed with OK.</summary>
-        internal static void PortSettings(MainForm form, string method, string ip, string port, string comPort = "")
+        internal static void PortSettings(MainForm form, string method, string ip, string port, string comPort = "", string userName = "")
         {
             Ui.Answer(f =>
             {
+                Priv.Get<TextBox>(f, "txtUserName").Text = userName;
                 Priv.Get<ComboBox>(f, "cbMethod").SelectedItem = method;
                 Priv.Get<TextBox>(f, "txtIP").Text = ip;
                 Priv.Get<TextBox>(f, "txtPort").Text = port;
@@ -57,6 +62,109 @@ namespace QuasaTo.Tests
                 Assert.Empty(Ui.TakeMessages());
                 App.Close(form);
             }
+        }
+    
+        /// <summary>The connect failed: the menus and status bar are back to disconnected.</summary>
+        private static void AssertDisconnected(MainForm form)
+        {
+            // The message box comes while the connect is still under way.
+            Ui.WaitFor(() => Priv.Get<ToolStripMenuItem>(form, "menuConnect").Enabled);
+            Ui.Run(() => {
+            Assert.Equal("Connect", Priv.Get<ToolStripMenuItem>(form, "menuConnect").Text.Replace("&", ""));
+            Assert.True(Priv.Get<ToolStripMenuItem>(form, "menuConnect").Enabled);
+            Assert.False(Priv.Get<ToolStripButton>(form, "tsbDisconnect").Enabled);
+            Assert.Equal("Disconnected", Connected(form));
+            });
+        }
+
+        [Fact]
+        public void CancelAbortsAConnectAndWhereNothingListensTheProgramSaysItCannotConnect()
+        {
+            App.ResetSettings();
+            MainForm form = App.Start();
+            Open(form, StandIn.CopySample());
+            int port;
+            // A listener whose one-place queue is taken: the next connect waits until cancelled.
+            using (var listener = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+            using (var first = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+            {
+                listener.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+                listener.Listen(0);
+                port = ((IPEndPoint)listener.LocalEndPoint).Port;
+                first.Connect(IPAddress.Loopback, port);
+                PortSettings(form, "TCP/IP", "127.0.0.1", port.ToString());
+                Ui.Post(() => Priv.Click(form, "menuConnect"));
+                Assert.True(Ui.WaitFor(() => Application.OpenForms.OfType<Connecting>().Any(f => f.Visible)));
+                Ui.Run(() => Application.OpenForms.OfType<Connecting>().First().Controls.OfType<Button>().Single().PerformClick());
+                Assert.True(Ui.WaitFor(() => Priv.Get<ToolStripStatusLabel>(form, "ssMainInfo").Text == "Connection aborted by user"));
+                AssertDisconnected(form);
+            }
+
+            Ui.Post(() => Priv.Click(form, "menuConnect"));
+            Assert.True(Ui.WaitFor(() => Ui.Messages.Count != 0));
+            Assert.StartsWith("Unable to connect: ", Ui.TakeMessages().Single());
+            AssertDisconnected(form);
+            App.Close(form);
+        }
+
+        [Theory]
+        [InlineData(true, "The program in the control system is different then the file on the disk. Continue?")]
+        [InlineData(false, "The program in the control system has a different compile date/time then the one on the disk. Continue?")]
+        public void AnotherProgramOrAnOlderCompileAsksWhetherToGoOn(bool otherProgram, string question)
+        {
+            App.ResetSettings();
+            string smw = StandIn.CopySample();
+            using (var controller = new StandIn(otherProgram ? StandIn.CopySample("other") : smw))
+            {
+                // A .sig written after the controller's compile time.
+                if (!otherProgram)
+                    File.SetLastWriteTime(Path.ChangeExtension(smw, ".sig"), DateTime.Now.AddMinutes(10));
+                MainForm form = App.Start();
+                Open(form, smw);
+                PortSettings(form, "TCP/IP", "127.0.0.1", controller.Port.ToString());
+                Ui.Answer(DialogResult.No);
+                Ui.Post(() => Priv.Click(form, "menuConnect"));
+                Assert.True(Ui.WaitFor(() => Ui.Messages.Count != 0, 30000));
+                Assert.Equal(question, Ui.TakeMessages().Single());
+                Assert.True(Ui.WaitFor(() => Priv.Get<ToolStripStatusLabel>(form, "ssMainInfo").Text == "Connection closed", 20000));
+                AssertDisconnected(form);
+                Assert.Equal(otherProgram, controller.WaitLog("recv: progcomments:10", 0) != null);
+                App.Close(form);
+            }
+        }
+
+        [Fact]
+        public void AutoFallsBackToTcpWhenTheSshAttemptFails()
+        {
+            App.ResetSettings();
+            string smw = StandIn.CopySample();
+            using (var controller = new StandIn(smw))
+            {
+                MainForm form = App.Start();
+                Open(form, smw);
+                // The fallback keeps the port: the stand-in's, where no SSH server answers.
+                PortSettings(form, "Auto", "127.0.0.1", controller.Port.ToString(), userName: "quasato");
+                Ui.Post(() => Priv.Click(form, "menuConnect"));
+                Assert.True(Ui.WaitFor(() => Connected(form) == "Connected", 60000));
+                Assert.Equal($"Connected to tcpip:127.0.0.1:{controller.Port}", Ui.Run(() => Priv.Get<ToolStripStatusLabel>(form, "ssMainInfo").Text));
+                Assert.NotNull(controller.WaitLog("recv: SSH-2.0-"));
+                App.Close(form);
+            }
+        }
+
+        [Fact]
+        public void SerialPortThatCannotBeOpenedGivesTheProgramsMessage()
+        {
+            App.ResetSettings();
+            MainForm form = App.Start();
+            Open(form, StandIn.CopySample());
+            PortSettings(form, "Serial", "", "", "97");
+            Assert.Contains("(COM97: 9600, 8N, None)", Ui.Run(() => form.Text));
+            Ui.Post(() => Priv.Click(form, "menuConnect"));
+            Assert.True(Ui.WaitFor(() => Ui.Messages.Count != 0));
+            Assert.StartsWith("Unable to connect: ", Ui.TakeMessages().Single());
+            AssertDisconnected(form);
+            App.Close(form);
         }
     }
 }
