@@ -29,6 +29,14 @@ namespace QuasaTo.Tests
             Ui.Run(() => Priv.Click(form, "menuPort"));
         }
 
+        /// <summary>Closes a window that may be connected: the link's close takes longer than App.Close waits.</summary>
+        internal static void Close(MainForm form)
+        {
+            App.Close(form);
+            for (int i = 0; i < 600 && !form.IsDisposed; i++)
+                System.Threading.Thread.Sleep(50);
+        }
+
         /// <summary>The status bar's connection text (read on the UI thread).</summary>
         internal static string Connected(MainForm form) => Priv.Get<ToolStripStatusLabel>(form, "ssConnected").Text;
 
@@ -60,7 +68,7 @@ namespace QuasaTo.Tests
                 Ui.Post(() => Priv.Click(form, "menuConnect"));
                 Assert.True(Ui.WaitFor(() => Connected(form) == "Connected"));
                 Assert.Empty(Ui.TakeMessages());
-                App.Close(form);
+                Close(form);
             }
         }
     
@@ -148,7 +156,7 @@ namespace QuasaTo.Tests
                 Assert.True(Ui.WaitFor(() => Connected(form) == "Connected", 60000));
                 Assert.Equal($"Connected to tcpip:127.0.0.1:{controller.Port}", Ui.Run(() => Priv.Get<ToolStripStatusLabel>(form, "ssMainInfo").Text));
                 Assert.NotNull(controller.WaitLog("recv: SSH-2.0-"));
-                App.Close(form);
+                Close(form);
             }
         }
 

@@ -302,9 +302,10 @@ namespace QuasaTo
 		void menuFile_DropDownOpening(object sender, EventArgs e)
 		{
 			menuConnectTo.Enabled = false;
-			menuConnectTo.DropDown = null;
+			// Mono's DropDown setter throws on null; clearing the items leaves the same empty menu.
+			menuConnectTo.DropDownItems.Clear();
 			menuConnectToAddressBook.Enabled = false;
-			menuConnectToAddressBook.DropDown = null;
+			menuConnectToAddressBook.DropDownItems.Clear();
 			// Connect-to entries are offered only when a SIG file is loaded and no session is
 			// open.
 			if (nameSIGFile == null || bCommOpen)
