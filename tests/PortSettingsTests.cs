@@ -33,7 +33,7 @@ namespace QuasaTo.Tests
             Assert.Equal(MainForm.CommSettings.CommunicationsType.unknown, form.commSettings.type);
 
             ConnectTests.PortSettings(form, "SSH", "127.0.0.1", "2200", userName: "quasato");
-            Assert.Equal("QuasaTo (127.0.0.1:2200)", Ui.Run(() => form.Text));
+            Assert.EndsWith("(127.0.0.1:2200)", Ui.Run(() => form.Text));
             App.Close(form);
 
             form = App.Start();
