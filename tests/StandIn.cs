@@ -68,7 +68,6 @@ namespace QuasaTo.Tests
 
         public void Dispose()
         {
-            lock (log) Console.Error.WriteLine(string.Join("\n", log));
             try { process.Kill(); }
             catch (InvalidOperationException) { }
             process.Dispose();
