@@ -35,8 +35,6 @@ namespace QuasaTo.Tests
             App.Close(form);
             for (int i = 0; i < 600 && !form.IsDisposed; i++)
                 System.Threading.Thread.Sleep(50);
-            // The next window's start hangs on Mono's display when it comes at once.
-            System.Threading.Thread.Sleep(10000);
         }
 
         /// <summary>The status bar's connection text (read on the UI thread).</summary>
