@@ -5,7 +5,9 @@
 #   stubs/sshd.sh start <program.smw> [port]   installs openssh-server when missing (as root)
 #   stubs/sshd.sh stop [port]
 # The account is "quasato" with the password "controller" (password authentication only). The
-# session's pseudo-terminal is put in raw mode without echo, so bytes pass as the console sends them.
+# session's pseudo-terminal is put in raw mode without echo before the stand-in starts (it does so
+# too, but only after Mono has started), so bytes pass as the console sends them. The stand-in logs
+# what it receives and reports to controller.log in the state folder.
 # The algorithms offered are ones SSH.NET 2020.0.2 accepts.
 set -e
 here=$(cd "$(dirname "$0")" && pwd)
@@ -25,14 +27,16 @@ start)
     rm -rf "$state"
     mkdir -p "$state" /run/sshd
     chmod 755 "$state"
+    touch "$state/controller.log"
     id "$user" > /dev/null 2>&1 || useradd -M -s /bin/sh "$user"
     usermod -d "$state" "$user"
+    chown "$user" "$state/controller.log"
     echo "$user:$password" | chpasswd
     ssh-keygen -q -t ed25519 -N '' -f "$state/host_ed25519"
     cat > "$state/session" <<EOF
 #!/bin/sh
 stty raw -echo
-exec /usr/bin/mono "$exe" --stdio "$program"
+exec /usr/bin/mono "$exe" "$program" --stdio --log "$state/controller.log"
 EOF
     chmod 755 "$state/session"
     cat > "$state/sshd_config" <<EOF
