@@ -767,12 +767,10 @@ namespace QuasaTo
 
 				case CommSettings.CommunicationsType.ssh:
 
-					// The auto type matches no case here, so its transport is closed only through
-					// commstream below.
+					// The shell stream, like the auto type's transport, is closed only through
+					// the writer and commstream below; closed here first, the writer's closing
+					// flush threw ObjectDisposedException.
 					FlushCommStream();
-
-					sshStream.Close();
-					sshStream.Dispose();
 					break;
 
 
