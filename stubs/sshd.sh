@@ -1,7 +1,8 @@
 #!/bin/sh
 # Stand-in for the controller's SSH console: Debian's OpenSSH server on 127.0.0.1, with its own
-# config, host key and state in /tmp/quasato-sshd.<port>, and an account whose session runs the
-# controller stand-in (stubs/Controller) over standard input/output for the given program.
+# config, host key and state in /tmp/quasato-sshd.<port>, and an account (home
+# /tmp/quasato-sshd.home) whose session runs the controller stand-in (stubs/Controller) over
+# standard input/output for the given program.
 #   stubs/sshd.sh start <program.smw> [port]   installs openssh-server when missing (as root)
 #   stubs/sshd.sh stop [port]
 # The account is "quasato" with the password "controller" (password authentication only). The
@@ -28,9 +29,9 @@ start)
     mkdir -p "$state" /run/sshd
     chmod 755 "$state"
     touch "$state/controller.log"
-    id "$user" > /dev/null 2>&1 || useradd -M -s /bin/sh "$user"
-    usermod -d "$state" "$user"
-    chown "$user" "$state/controller.log"
+    mkdir -p /tmp/quasato-sshd.home
+    id "$user" > /dev/null 2>&1 || useradd -M -d /tmp/quasato-sshd.home -s /bin/sh "$user"
+    chown "$user" /tmp/quasato-sshd.home "$state/controller.log"
     echo "$user:$password" | chpasswd
     ssh-keygen -q -t ed25519 -N '' -f "$state/host_ed25519"
     cat > "$state/session" <<EOF
