@@ -1,0 +1,117 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Windows.Forms;
+using Renci.SshNet;
+using Xunit;
+
+namespace QuasaTo.Tests
+{
+    /// <summary>A test that needs the OpenSSH server; skipped, saying why, where stubs/sshd.sh cannot install it.</summary>
+    sealed class SshFactAttribute : FactAttribute
+    {
+        public SshFactAttribute()
+        {
+            if (!File.Exists("/usr/sbin/sshd") && Environment.UserName != "root")
+                Skip = "openssh-server is missing and stubs/sshd.sh can only install it as root";
+        }
+    }
+
+    /// <summary>
+    /// Connecting over SSH to Debian's OpenSSH server on a free loopback port, started by
+    /// stubs/sshd.sh, whose session runs the controller stand-in for a copy of the sample program.
+    /// </summary>
+    public class SshTests : IDisposable
+    {
+        private readonly string smw;
+        private readonly int port;
+
+        public SshTests()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            foreach (string ext in new[] { ".smw", ".sig", ".ctm" })
+                File.Copy(Path.Combine(Root, "tests/data/sample" + ext), Path.Combine(dir, "sample" + ext));
+            smw = Path.Combine(dir, "sample.smw");
+            File.SetLastWriteTime(smw, DateTime.Now.AddMinutes(-1));
+            File.SetLastWriteTime(Path.ChangeExtension(smw, ".sig"), DateTime.Now);
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            Sshd($"start \"{smw}\" {port}");
+        }
+
+        public void Dispose() => Sshd($"stop {port}");
+
+        private static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
+
+        private static void Sshd(string args)
+        {
+            using (Process p = Process.Start(new ProcessStartInfo("sh", $"\"{Root}/stubs/sshd.sh\" {args}") { UseShellExecute = false }))
+            {
+                p.WaitForExit();
+                Assert.True(p.ExitCode == 0, "stubs/sshd.sh " + args + " failed");
+            }
+        }
+
+        /// <summary>Starts the program, opens the sample, sets Port Settings to SSH with the password and clicks Connect.</summary>
+        private MainForm Connect(string password)
+        {
+            App.ResetSettings();
+            MainForm form = App.Start();
+            Ui.Run(() => Priv.Call(form, "DoOpen", smw));
+            Ui.Answer(f =>
+            {
+                Priv.Get<ComboBox>(f, "cbMethod").SelectedItem = "SSH";
+                Priv.Get<TextBox>(f, "txtIP").Text = "127.0.0.1";
+                Priv.Get<TextBox>(f, "txtPort").Text = port.ToString();
+                Priv.Get<TextBox>(f, "txtUserName").Text = "quasato";
+                Priv.Get<TextBox>(f, "txtPassword").Text = password;
+                Priv.Get<Button>(f, "btnOK").PerformClick();
+                return true;
+            });
+            Ui.Run(() => Priv.Click(form, "menuPort"));
+            Ui.Post(() => Priv.Click(form, "menuConnect"));
+            return form;
+        }
+
+        /// <summary>The status bar's connection text (read on the UI thread).</summary>
+        private static string Connected(MainForm form) => Priv.Get<ToolStripStatusLabel>(form, "ssConnected").Text;
+
+        [SshFact]
+        public void SshConnectFillsTheStatusWindowAndASignalHighComesBack()
+        {
+            MainForm form = Connect("controller");
+            Assert.True(Ui.WaitFor(() => Connected(form) == "Connected", 30000));
+            Assert.IsType<ShellStream>(form.commrdr.BaseStream);
+            Assert.True(Ui.WaitFor(() => form.setStatus.Values.All(s => s.value != null)));
+
+            Ui.Run(() =>
+            {
+                Priv.Get<ListView>(form, "lvStatus").SelectedIndices.Add(form.setStatus.IndexOfKey("Light_On"));
+                Priv.Click(form, "tsbStatusSignalHigh");
+            });
+            Assert.True(Ui.WaitFor(() => (bool)form.setStatus["Light_On"].value &&
+                form.listTrace.Any(t => t.signal?.name == "Light_On" && (bool)t.value)));
+
+            Ui.Post(() => Priv.Click(form, "menuConnect"));
+            Assert.True(Ui.WaitFor(() => Connected(form) == "Disconnected", 20000));
+            Assert.Empty(Ui.TakeMessages());
+            App.Close(form);
+        }
+
+        [SshFact]
+        public void AWrongPasswordGivesUnableToConnect()
+        {
+            MainForm form = Connect("wrong");
+            Assert.True(Ui.WaitFor(() => Ui.Messages.Count != 0, 30000));
+            Assert.Equal(new[] { "Unable to connect: Permission denied (password)." }, Ui.TakeMessages());
+            Assert.False(Ui.Run(() => form.bCommOpen));
+            App.Close(form);
+        }
+    }
+}
