@@ -301,10 +301,11 @@ namespace QuasaTo
 		
 		void menuFile_DropDownOpening(object sender, EventArgs e)
 		{
+			// An empty drop-down stands for none: Mono's DropDown setter throws on null.
 			menuConnectTo.Enabled = false;
-			menuConnectTo.DropDown = null;
+			menuConnectTo.DropDown = new ToolStripDropDown();
 			menuConnectToAddressBook.Enabled = false;
-			menuConnectToAddressBook.DropDown = null;
+			menuConnectToAddressBook.DropDown = new ToolStripDropDown();
 			// Connect-to entries are offered only when a SIG file is loaded and no session is
 			// open.
 			if (nameSIGFile == null || bCommOpen)
