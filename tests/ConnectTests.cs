@@ -14,11 +14,12 @@ namespace QuasaTo.Tests
         internal static void Open(MainForm form, string smw) => Ui.Run(() => Priv.Call(form, "DoOpen", smw));
 
         /// <summary>Edit > Port Settings, filled in and confirmed with OK.</summary>
-        internal static void PortSettings(MainForm form, string method, string ip, string port, string comPort = "", string userName = "")
+        internal static void PortSettings(MainForm form, string method, string ip, string port, string comPort = "", string userName = "", string password = "")
         {
             Ui.Answer(f =>
             {
                 Priv.Get<TextBox>(f, "txtUserName").Text = userName;
+                Priv.Get<TextBox>(f, "txtPassword").Text = password;
                 Priv.Get<ComboBox>(f, "cbMethod").SelectedItem = method;
                 Priv.Get<TextBox>(f, "txtIP").Text = ip;
                 Priv.Get<TextBox>(f, "txtPort").Text = port;

@@ -11,7 +11,6 @@ namespace QuasaTo.Tests
     /// <summary>The Logic Tree window (job 11), each job from the program's start with the sample program.</summary>
     public class LogicTreeTests : IDisposable
     {
-        private readonly string dir = Path.Combine(Path.GetTempPath(), "logictree-" + Guid.NewGuid().ToString("N"));
         private MainForm form;
 
         /// <summary>The sample tree: [x] a checked node, ~ an excluded one.</summary>
@@ -22,16 +21,10 @@ namespace QuasaTo.Tests
             "  Scene Logic\n   Inputs\n    Light_On [x]\n    Room_Name [ ]\n   Outputs ~\n    Scene_Out [ ] ~\n" +
             "  Panel Buttons\n   Outputs\n    Panel_Press [x]\n    ::1-RMC3:1:DigInContactor_2x0003 [ ]\n";
 
-        public LogicTreeTests()
-        {
-            Directory.CreateDirectory(dir);
-        }
-
         public void Dispose()
         {
             if (form != null)
                 App.Close(form);
-            Directory.Delete(dir, true);
         }
 
         private Add_Status_Signals_RadTree Tree => form.dlgStatusAddTreeview;
@@ -39,14 +32,13 @@ namespace QuasaTo.Tests
         /// <summary>Copies the sample as name.*, its .smw edited by edit and older than its .sig.</summary>
         private string Sample(string name = "sample", Func<string, string> edit = null)
         {
-            string data = Path.Combine(Path.GetDirectoryName(typeof(LogicTreeTests).Assembly.Location), "../../../data/sample.");
-            string path = Path.Combine(dir, name + ".");
-            File.Copy(data + "sig", path + "sig");
-            File.Copy(data + "ctm", path + "ctm");
-            string smw = File.ReadAllText(data + "smw");
-            File.WriteAllText(path + "smw", edit == null ? smw : edit(smw));
-            File.SetLastWriteTime(path + "smw", File.GetLastWriteTime(path + "sig").AddMinutes(-1));
-            return path + "sig";
+            string smw = StandIn.CopySample(name);
+            if (edit != null)
+            {
+                File.WriteAllText(smw, edit(File.ReadAllText(smw)));
+                File.SetLastWriteTime(smw, DateTime.Now.AddMinutes(-1));
+            }
+            return Path.ChangeExtension(smw, ".sig");
         }
 
         private void StartAndOpen(string sig)

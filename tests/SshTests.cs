@@ -31,13 +31,7 @@ namespace QuasaTo.Tests
 
         public SshTests()
         {
-            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            Directory.CreateDirectory(dir);
-            foreach (string ext in new[] { ".smw", ".sig", ".ctm" })
-                File.Copy(Path.Combine(Root, "tests/data/sample" + ext), Path.Combine(dir, "sample" + ext));
-            smw = Path.Combine(dir, "sample.smw");
-            File.SetLastWriteTime(smw, DateTime.Now.AddMinutes(-1));
-            File.SetLastWriteTime(Path.ChangeExtension(smw, ".sig"), DateTime.Now);
+            smw = StandIn.CopySample();
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             port = ((IPEndPoint)listener.LocalEndpoint).Port;
@@ -63,30 +57,17 @@ namespace QuasaTo.Tests
         {
             App.ResetSettings();
             MainForm form = App.Start();
-            Ui.Run(() => Priv.Call(form, "DoOpen", smw));
-            Ui.Answer(f =>
-            {
-                Priv.Get<ComboBox>(f, "cbMethod").SelectedItem = "SSH";
-                Priv.Get<TextBox>(f, "txtIP").Text = "127.0.0.1";
-                Priv.Get<TextBox>(f, "txtPort").Text = port.ToString();
-                Priv.Get<TextBox>(f, "txtUserName").Text = "quasato";
-                Priv.Get<TextBox>(f, "txtPassword").Text = password;
-                Priv.Get<Button>(f, "btnOK").PerformClick();
-                return true;
-            });
-            Ui.Run(() => Priv.Click(form, "menuPort"));
+            ConnectTests.Open(form, smw);
+            ConnectTests.PortSettings(form, "SSH", "127.0.0.1", port.ToString(), userName: "quasato", password: password);
             Ui.Post(() => Priv.Click(form, "menuConnect"));
             return form;
         }
-
-        /// <summary>The status bar's connection text (read on the UI thread).</summary>
-        private static string Connected(MainForm form) => Priv.Get<ToolStripStatusLabel>(form, "ssConnected").Text;
 
         [SshFact]
         public void SshConnectFillsTheStatusWindowAndASignalHighComesBack()
         {
             MainForm form = Connect("controller");
-            Assert.True(Ui.WaitFor(() => Connected(form) == "Connected", 30000));
+            Assert.True(Ui.WaitFor(() => ConnectTests.Connected(form) == "Connected", 30000));
             Assert.IsType<ShellStream>(form.commrdr.BaseStream);
             Assert.True(Ui.WaitFor(() => form.setStatus.Values.All(s => s.value != null)));
 
@@ -99,7 +80,7 @@ namespace QuasaTo.Tests
                 form.listTrace.Any(t => t.signal?.name == "Light_On" && (bool)t.value)));
 
             Ui.Post(() => Priv.Click(form, "menuConnect"));
-            Assert.True(Ui.WaitFor(() => Connected(form) == "Disconnected", 20000));
+            Assert.True(Ui.WaitFor(() => ConnectTests.Connected(form) == "Disconnected", 20000));
             Assert.Empty(Ui.TakeMessages());
             App.Close(form);
         }
