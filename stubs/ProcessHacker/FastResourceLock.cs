@@ -69,7 +69,9 @@ namespace ProcessHacker.Common.Threading
         {
             lock (sync)
             {
-                if (state > 0 && --state == 0)
+                // Down to 0 an exclusive waiter may go on; down to 1 the last holder may be
+                // waiting to convert to exclusive.
+                if (state > 0 && --state <= 1)
                     Monitor.PulseAll(sync);
             }
         }
