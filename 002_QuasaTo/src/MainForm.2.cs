@@ -205,11 +205,6 @@ namespace QuasaTo
 					// Connect to the IP address of the control system
 					ssMainInfo.Text = string.Format("Connecting to {0}", strAddress);
 
-					// A null user name or password becomes an empty string so that SshClient can
-					// be constructed. The 30-second keep-alive holds an idle monitoring session
-					// open.
-					sshClient = new SshClient(commSettings.ip.ToString(), endPoint.Port, commSettings.userName ?? string.Empty, commSettings.password ?? string.Empty) { KeepAliveInterval = TimeSpan.FromSeconds(30) };
-
 					bConnected = false;
 
 					using (Connecting connecting = new Connecting())
@@ -223,6 +218,11 @@ namespace QuasaTo
 						{
 							try
 							{
+								// SshClient refuses an empty user name; that is reported like any
+								// other failed connect. The 30-second keep-alive holds an idle
+								// monitoring session open.
+								if (sshClient == null)
+									sshClient = new SshClient(commSettings.ip.ToString(), endPoint.Port, commSettings.userName ?? string.Empty, commSettings.password ?? string.Empty) { KeepAliveInterval = TimeSpan.FromSeconds(30) };
 								sshClient.Connect();
 							}
 							catch (Exception e)
@@ -252,7 +252,7 @@ namespace QuasaTo
 									continue;
 								}
 
-								sshClient.Dispose();
+								sshClient?.Dispose();
 								sshClient = null;
 
 								// Jumps into the tcpip case with commSettings.port unchanged, so
@@ -500,37 +500,36 @@ namespace QuasaTo
 				System.IO.FileInfo fInfo = new System.IO.FileInfo(nameSIGFile);
 
 				DateTime dt;
-				// On Yes, this returns with the connection left open and RestartConnection
-				// skipped; only No closes it.
+				// On Yes the connect goes on as when the check passes; only No closes it.
 				if (response == null || !DateTime.TryParse(response.Substring(13), out dt))
 				{
 					if (MessageBox.Show(this,
 					                    "Cannot validate that the program in the control system is the same as the file on disk. Continue?",
 					                    "Connect", 
 					                    MessageBoxButtons.YesNo, 
-					                    MessageBoxIcon.Exclamation) != DialogResult.No)
+					                    MessageBoxIcon.Exclamation) == DialogResult.No)
+					{
+						CloseConnection();
+
 						return;
-
-					CloseConnection();
-
-					return;
+					}
 				}
 
 				// The processor's compile time may lag the local file's write time by up to 2.5
 				// minutes before it counts as a different build; a later compile time always
 				// passes.
-				if (dt <= fInfo.LastWriteTime.AddMinutes(-2.5))
+				else if (dt <= fInfo.LastWriteTime.AddMinutes(-2.5))
 				{
 					if (MessageBox.Show(this,
 					                    "The program in the control system has a different compile date/time then the one on the disk. Continue?",
 					                    "Connect", 
 					                    MessageBoxButtons.YesNo, 
-					                    MessageBoxIcon.Exclamation) != DialogResult.No)
+					                    MessageBoxIcon.Exclamation) == DialogResult.No)
+					{
+						CloseConnection();
+
 						return;
-
-					CloseConnection();
-
-					return;
+					}
 				}
 
 				// Check the time as the last command to insure synchronization
@@ -766,11 +765,17 @@ namespace QuasaTo
 					break;
 
 
+				// An auto link that fell back to TCP/IP has no SSH client.
+				case CommSettings.CommunicationsType.auto:
+					if (sshClient == null)
+						goto case CommSettings.CommunicationsType.tcpip;
+					goto case CommSettings.CommunicationsType.ssh;
+
 				case CommSettings.CommunicationsType.ssh:
 
-					// The shell stream, like the auto type's transport, is closed only through
-					// the writer and commstream below; closed here first, the writer's closing
-					// flush threw ObjectDisposedException.
+					// The shell stream is closed through the writer and commstream below, and the
+					// client after them; closed here first, the writer's closing flush threw
+					// ObjectDisposedException.
 					FlushCommStream();
 					break;
 
@@ -802,6 +807,12 @@ namespace QuasaTo
 			{
 				commstream.Dispose();
 				commstream = null;
+			}
+
+			if (sshClient != null)
+			{
+				sshClient.Dispose();
+				sshClient = null;
 			}
 
 			if (!bRebooting)
