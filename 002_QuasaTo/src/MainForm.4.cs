@@ -339,7 +339,8 @@ namespace QuasaTo
                     // Exclusion lines "handle:name" come first; the first line starting with ':'
                     // ends that section.
                     if (sr.Peek() == ':') break;   // NNN:Signalname
-                    var s = sr.ReadLine().Split(':');
+                    // A module signal's name holds ':' itself, so it is read whole.
+                    var s = sr.ReadLine().Split(new[] { ':' }, 2);
                     sig.name = s[1];
                     // Entries whose name no longer exists in the program are dropped silently.
                     if (!setMaster.TryGetValue(sig, out var sigm)) continue;
@@ -349,7 +350,7 @@ namespace QuasaTo
                 }
                 while (!sr.EndOfStream)
                 {
-                    var s = sr.ReadLine().Split(':');
+                    var s = sr.ReadLine().Split(new[] { ':' }, 4);
                     // For ":B\:h:name" the tag after 'B' is a backslash and marks a status-list
                     // signal; any other tag names a bookmark.
                     var t = s[1].Substring(1);

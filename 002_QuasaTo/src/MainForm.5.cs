@@ -592,7 +592,7 @@ namespace QuasaTo
             {
                 ImageIndex = te.ImageIndex,
                 ToolTipText = sText,
-                ForeColor = sTrace == null ? Color.Black : Color.Red
+                ForeColor = sTrace == null ? lvTrace.ForeColor : Color.Red
             };
         }
 
@@ -771,7 +771,7 @@ namespace QuasaTo
             e.Item = new ListViewItem((ldi.debugOutput ? "     " : "") + ldi.line)
             {
                 ToolTipText = ldi.line,
-                ForeColor = ldi.debugOutput ? Color.Red : Color.Black,
+                ForeColor = ldi.debugOutput ? Color.Red : lvData.ForeColor,
                 Tag = ldi.debugOutput
             };
         }

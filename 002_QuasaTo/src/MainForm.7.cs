@@ -709,6 +709,15 @@ namespace QuasaTo
 		
 		void menuBookmarks_DropDownOpening(object sender, EventArgs e)
 		{
+			ToolStripDropDownMenu dd = (ToolStripDropDownMenu) menuBookmarks.DropDown;
+			int index = dd.Items.IndexOf(menuBookmarkList);
+			// Everything after menuBookmarkList is the bookmark names from the last opening;
+			// remove them before adding the current ones so names are not listed twice.
+			while (dd.Items.Count > index + 1)
+			{
+				dd.Items.RemoveAt(dd.Items.Count - 1);
+			}
+			
 			if (dictBookmarks.Count == 0)
 			{
 				menuBookmarkDelete.Enabled = false;
@@ -718,15 +727,6 @@ namespace QuasaTo
 			
 			menuBookmarkDelete.Enabled = true;
 			menuBookmarkModify.Enabled = true;
-			
-			ToolStripDropDownMenu dd = (ToolStripDropDownMenu) menuBookmarks.DropDown;
-			int index = dd.Items.IndexOf(menuBookmarkList);
-			// Everything after menuBookmarkList is the bookmark names from the last opening;
-			// remove them before adding the current ones so names are not listed twice.
-			while (dd.Items.Count > index + 1)
-			{
-				dd.Items.RemoveAt(dd.Items.Count - 1);
-			}
 			
 			menuBookmarkModify.DropDown = new ToolStripDropDownMenu();
 			menuBookmarkDelete.DropDown = new ToolStripDropDownMenu();

@@ -1569,6 +1569,7 @@ namespace QuasaTo
 			// 
 			// tstxtStatusValue
 			// 
+			this.tstxtStatusValue.AutoSize = false;
 			this.tstxtStatusValue.BorderStyle = System.Windows.Forms.BorderStyle.None;
 			this.tstxtStatusValue.Enabled = false;
 			this.tstxtStatusValue.Margin = new System.Windows.Forms.Padding(1, 1, 1, 2);
