@@ -1134,16 +1134,21 @@ namespace QuasaTo
 		{
 			regKey.DeleteSubKey("Tools", false);
 			MyRegistryKey regToolKey = regKey.CreateSubKey("Tools");
+			int row = 0;
 			for (int i = 0; i < tspMain.Rows.Length; i++)
 			{
+				// Mono's ToolStripPanel keeps a row whose strips have all left it; the rows are
+				// numbered without a gap, since reading stops at the first missing one.
+				if (tspMain.Rows[i].Controls.Length == 0)
+					continue;
+
 				StringBuilder sb = new StringBuilder();
 
 				Array.ForEach(tspMain.Rows[i].Controls, tsp => sb.AppendFormat("{0}:{1}|", tsp.Name, converterPoint.ConvertToString(tsp.Location)));
-				// Drops the trailing '|'. A row with no controls would make the length -1 and
-				// throw.
+				// Drops the trailing '|'.
 				sb.Length--;
 
-				regToolKey.SetValue("Row" + i, sb.ToString());
+				regToolKey.SetValue("Row" + row++, sb.ToString());
 			}
 			regToolKey.Close();
 		}

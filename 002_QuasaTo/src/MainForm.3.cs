@@ -71,6 +71,10 @@ namespace QuasaTo
                                 tspMain.Join(dictStrip[name], coord);
                         });
                 }
+                // A strip that no saved row names (none was saved, or its window was hidden then)
+                // joins after them.
+                foreach (ToolStrip tool in dictStrip.Values.Where(ts => ts.Parent == null))
+                    tspMain.Join(tool);
             }
         }
 
@@ -152,15 +156,21 @@ namespace QuasaTo
             winSplash.Show();
 
             regkeyCrestron = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32).OpenSubKey(@"SOFTWARE\Crestron Electronics Inc.");
-            // Application.Exit does not return at once, so loading continues after this message
-            // box.
+            // Loading stops after this message box: Application.Exit has closed the window
+            // already.
             if (regkeyCrestron == null)
             {
                 MessageBox.Show("Cannot find Crestron applications on this computer!");
                 Application.Exit();
+                return;
             }
 
             InitializeRegistry();
+
+            // Mono's ToolStripPanel puts its strips into rows at its first layout and counts the
+            // strip whose joining starts that layout twice; laid out now, before any strip moves,
+            // each strip joins its row once and in the order joined.
+            tspMain.PerformLayout();
 
             // set up toolstrips and docking windows
             ToolWindowMenuInfo tooldatainfo = new ToolWindowMenuInfo() { viewmenuitem = menuShowData, mainmenuitem = menuIncomingData, floatmenustrip = msData,

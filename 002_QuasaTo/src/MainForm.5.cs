@@ -536,7 +536,9 @@ namespace QuasaTo
         private void MainForm_Shown(object sender, EventArgs e)
         {
             // The saved window state is applied only after the form is shown, and only then is
-            // saving turned back on.
+            // saving turned back on. A refused start has no settings to apply.
+            if (regKey == null)
+                return;
             WindowState = (FormWindowState)regKey.QueryDwordValue("WindowState", 0);
 
             bLoading = false;
@@ -1225,13 +1227,15 @@ namespace QuasaTo
             // We're docked somewhere else (window caption visible so need to move things up)
             else
             {
+                // Undocked and given its grip before it leaves the window: under Mono a strip
+                // changed after it left takes back its old place once the window system reports it.
+                tsData.Dock = DockStyle.None;
+                tsData.GripStyle = ToolStripGripStyle.Visible;
                 // The strip is attached so move/resize the adjacent controls
                 toolWindowData.Controls.Remove(tsData);
 
                 lvData.Height = toolWindowData.ClientSize.Height;
                 lvData.Top = 0;
-                tsData.GripStyle = ToolStripGripStyle.Visible;
-                tsData.Dock = DockStyle.None;
                 
                 // Put back the tsData strip
                 if (tsData.Tag == null)

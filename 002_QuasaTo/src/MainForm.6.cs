@@ -37,11 +37,13 @@ namespace QuasaTo
             }
             else
             {
+                // Undocked and given its grip before it leaves the window: under Mono a strip
+                // changed after it left takes back its old place once the window system reports it.
+                tsTrace.Dock = DockStyle.None;
+                tsTrace.GripStyle = ToolStripGripStyle.Visible;
                 toolWindowTrace.Controls.Remove(tsTrace);
                 lvTrace.Height = toolWindowTrace.ClientSize.Height;
                 lvTrace.Top = 0;
-                tsTrace.GripStyle = ToolStripGripStyle.Visible;
-                tsTrace.Dock = DockStyle.None;
                 // With no saved place the toolbar joins the first row of the panel.
                 if (tsTrace.Tag == null)
                     tspMain.Join(tsTrace, 0);
@@ -71,11 +73,13 @@ namespace QuasaTo
             }
             else
             {
+                // Undocked and given its grip before it leaves the window: under Mono a strip
+                // changed after it left takes back its old place once the window system reports it.
+                tsStatus.Dock = DockStyle.None;
+                tsStatus.GripStyle = ToolStripGripStyle.Visible;
                 toolWindowStatus.Controls.Remove(tsStatus);
                 lvStatus.Height = toolWindowStatus.ClientSize.Height;
                 lvStatus.Top = 0;
-                tsStatus.GripStyle = ToolStripGripStyle.Visible;
-                tsStatus.Dock = DockStyle.None;
                 if (tsStatus.Tag == null)
                     tspMain.Join(tsStatus, 0);
                 else
@@ -340,6 +344,11 @@ namespace QuasaTo
                 wrDataLog.Close();
                 wrDataLog = null;
             }
+
+            // A refused start closes before InitializeRegistry: there is no key to keep the
+            // layout in.
+            if (regKey == null)
+                return;
 
             using (StringWriter sw = new StringWriter())
             {

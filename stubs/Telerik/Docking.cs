@@ -34,7 +34,6 @@ namespace Telerik.WinControls.UI
         private Orientation orientation = Orientation.Vertical;
         private const int SplitterWidth = 4;
         private readonly Dictionary<Control, int> extents = new Dictionary<Control, int>();
-        private Control lastFill;
 
         public bool IsCleanUpTarget { get; set; }
 
@@ -57,11 +56,10 @@ namespace Telerik.WinControls.UI
             // The panel that holds the document container fills; otherwise the last one does.
             Control fill = panels.FirstOrDefault(HoldsDocuments) ?? panels.Last();
             int total = across ? area.Width : area.Height;
-            // While the filling panel is hidden another one fills in its place; when it shows
-            // again, that one goes back to the extent it had before.
-            foreach (Control c in panels.Where(c => c != fill && (c != lastFill || !extents.ContainsKey(c))))
+            // Each panel keeps the extent it had when first laid out: while the filling panel is
+            // hidden another one fills in its place, and goes back to that extent when it shows.
+            foreach (Control c in panels.Where(c => !extents.ContainsKey(c)))
                 extents[c] = across ? c.Width : c.Height;
-            lastFill = fill;
             int fixedSum = panels.Where(c => c != fill).Sum(c => extents[c]) + SplitterWidth * (panels.Count - 1);
             int pos = across ? area.Left : area.Top;
             foreach (Control c in panels)
