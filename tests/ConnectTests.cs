@@ -117,9 +117,10 @@ namespace QuasaTo.Tests
         }
 
         [Theory]
-        [InlineData(true, "The program in the control system is different then the file on the disk. Continue?")]
-        [InlineData(false, "The program in the control system has a different compile date/time then the one on the disk. Continue?")]
-        public void AnotherProgramOrAnOlderCompileAsksWhetherToGoOn(bool otherProgram, string question)
+        [InlineData(true, "The program in the control system is different then the file on the disk. Continue?", DialogResult.No)]
+        [InlineData(false, "The program in the control system has a different compile date/time then the one on the disk. Continue?", DialogResult.No)]
+        [InlineData(false, "The program in the control system has a different compile date/time then the one on the disk. Continue?", DialogResult.Yes)]
+        public void AnotherProgramOrAnOlderCompileAsksWhetherToGoOn(bool otherProgram, string question, DialogResult answer)
         {
             App.ResetSettings();
             string smw = StandIn.CopySample();
@@ -131,10 +132,19 @@ namespace QuasaTo.Tests
                 MainForm form = App.Start();
                 Open(form, smw);
                 PortSettings(form, "TCP/IP", "127.0.0.1", controller.Port.ToString());
-                Ui.Answer(DialogResult.No);
+                Ui.Answer(answer);
                 Ui.Post(() => Priv.Click(form, "menuConnect"));
                 Assert.True(Ui.WaitFor(() => Ui.Messages.Count != 0, 30000));
                 Assert.Equal(question, Ui.TakeMessages().Single());
+                if (answer == DialogResult.Yes)
+                {
+                    // The connect goes on as when the program matches: values come, and Disconnect works.
+                    Assert.True(Ui.WaitFor(() => Connected(form) == "Connected"));
+                    Assert.NotNull(controller.WaitLog("recv: dbgsignal 1 on"));
+                    controller.Send("setsig 1 1");
+                    Assert.True(Ui.WaitFor(() => Equals(form.setStatus["Light_On"].value, true)));
+                    Ui.Post(() => Priv.Click(form, "menuConnect"));
+                }
                 Assert.True(Ui.WaitFor(() => Priv.Get<ToolStripStatusLabel>(form, "ssMainInfo").Text == "Connection closed", 20000));
                 AssertDisconnected(form);
                 Assert.Equal(otherProgram, controller.WaitLog("recv: progcomments:10", 0) != null);
@@ -157,18 +167,24 @@ namespace QuasaTo.Tests
                 Assert.True(Ui.WaitFor(() => Connected(form) == "Connected", 60000));
                 Assert.Equal($"Connected to tcpip:127.0.0.1:{controller.Port}", Ui.Run(() => Priv.Get<ToolStripStatusLabel>(form, "ssMainInfo").Text));
                 Assert.NotNull(controller.WaitLog("recv: SSH-2.0-"));
+                Ui.Post(() => Priv.Click(form, "menuConnect"));
+                Assert.True(Ui.WaitFor(() => Connected(form) == "Disconnected", 20000));
+                // The SSH attempt's connection and then the link's are closed.
+                Assert.True(Ui.WaitFor(() => StatusTraceTests.Count(controller, "disconnected") == 2));
                 Close(form);
             }
         }
 
-        [Fact]
-        public void SerialPortThatCannotBeOpenedGivesTheProgramsMessage()
+        [Theory]
+        [InlineData("Serial", "", "", "97", "(COM97: 9600, 8N, None)")]
+        [InlineData("SSH", "127.0.0.1", "22", "", "(127.0.0.1)")]   // no user name
+        public void APortThatCannotBeOpenedGivesTheProgramsMessage(string method, string ip, string port, string comPort, string caption)
         {
             App.ResetSettings();
             MainForm form = App.Start();
             Open(form, StandIn.CopySample());
-            PortSettings(form, "Serial", "", "", "97");
-            Assert.Contains("(COM97: 9600, 8N, None)", Ui.Run(() => form.Text));
+            PortSettings(form, method, ip, port, comPort);
+            Assert.Contains(caption, Ui.Run(() => form.Text));
             Ui.Post(() => Priv.Click(form, "menuConnect"));
             Assert.True(Ui.WaitFor(() => Ui.Messages.Count != 0));
             Assert.StartsWith("Unable to connect: ", Ui.TakeMessages().Single());

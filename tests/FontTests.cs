@@ -61,10 +61,18 @@ namespace QuasaTo.Tests
 
             form = App.Start();
             lv = Priv.Get<Control>(form, list);
+            ConnectTests.Open(form, StandIn.CopySample());
             Ui.Run(() =>
             {
                 Assert.Equal(20f, lv.Font.SizeInPoints);
                 Assert.Equal(Color.Red.ToArgb(), lv.ForeColor.ToArgb());
+                // A row shows in the colour: a signal's change in the Trace Window, a console
+                // line in Incoming Data, the .ctm's signals in the Status Window.
+                if (list == "lvTrace")
+                    Priv.Call(form, "AddItemToTraceList", new MainForm.TraceEvent { signal = form.setStatus["Light_On"], value = false });
+                if (list == "lvData")
+                    Priv.Call(form, "AddItemToDataList", "Console line", false);
+                Assert.Equal(Color.Red.ToArgb(), ((ListView)lv).Items[0].ForeColor.ToArgb());
             });
             App.Close(form);
         }

@@ -81,6 +81,9 @@ namespace QuasaTo.Tests
 
             Ui.Post(() => Priv.Click(form, "menuConnect"));
             Assert.True(Ui.WaitFor(() => ConnectTests.Connected(form) == "Disconnected", 20000));
+            // The SSH client's connection is closed too.
+            Assert.True(Ui.WaitFor(() => !System.Net.NetworkInformation.IPGlobalProperties.GetIPGlobalProperties()
+                .GetActiveTcpConnections().Any(c => c.RemoteEndPoint.Port == port && c.State == System.Net.NetworkInformation.TcpState.Established)));
             Assert.Empty(Ui.TakeMessages());
             App.Close(form);
         }

@@ -77,7 +77,7 @@ namespace QuasaTo.Tests
         }
 
         /// <summary>How many lines of the stand-in's log contain the text.</summary>
-        private static int Count(StandIn controller, string text)
+        internal static int Count(StandIn controller, string text)
         {
             var log = Priv.Get<List<string>>(controller, "log");
             lock (log)
@@ -200,6 +200,7 @@ namespace QuasaTo.Tests
                     Ui.Run(() =>
                     {
                         var tstxt = Priv.Get<ToolStripTextBox>(form, "tstxtStatusValue");
+                        Assert.Equal(100, tstxt.Width);   // as designed, where it can be typed in
                         tstxt.Text = text;
                         Priv.Call(form, "tstxtValue_KeyUp", tstxt, new KeyEventArgs(Keys.Return));
                         var e = new System.ComponentModel.CancelEventArgs();
@@ -405,6 +406,10 @@ namespace QuasaTo.Tests
                 Assert.Equal(new[] { "Light_Level", "Light_On", "Panel_Press", "Room_Name" }, bookmarks["Night"].Keys);
                 Bookmark(again, "menuBookmarkDelete", "All");
                 Assert.Empty(bookmarks);
+                // The next opening of Bookmarks lists no name.
+                Ui.Run(() => Priv.Call(again, "menuBookmarks_DropDownOpening", null, EventArgs.Empty));
+                Assert.Equal(Priv.Get<ToolStripMenuItem>(again, "menuBookmarkList"),
+                    Ui.Run(() => Priv.Get<ToolStripMenuItem>(again, "menuBookmarks").DropDownItems.Cast<ToolStripItem>().Last()));
             }
             finally
             {

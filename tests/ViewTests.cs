@@ -23,9 +23,9 @@ namespace QuasaTo.Tests
         static ToolStrip Strip(MainForm form, string name) =>
             Priv.Get<ToolStrip>(name == "tsLogic" ? Priv.Get<object>(form, "dlgStatusAddTreeview") : form, name);
 
-        /// <summary>The toolbars on the main tool strip panel in row order, each once.</summary>
+        /// <summary>The toolbars on the main tool strip panel in row order.</summary>
         static string[] Rows(MainForm form) =>
-            Priv.Get<ToolStripPanel>(form, "tspMain").Rows.SelectMany(r => r.Controls).Select(c => c.Name).Distinct().ToArray();
+            Priv.Get<ToolStripPanel>(form, "tspMain").Rows.SelectMany(r => r.Controls).Select(c => c.Name).ToArray();
 
         [Fact]
         public void WindowsAndToolbarsShowAndHideAndToolbarsComeBackAtTheNextStart()
@@ -54,6 +54,7 @@ namespace QuasaTo.Tests
                 ToolStripPanel panel = Priv.Get<ToolStripPanel>(form, "tspMain");
                 panel.Controls.Remove(Strip(form, "tsTrace"));
                 panel.Join(Strip(form, "tsTrace"));
+                form.Size = new System.Drawing.Size(950, 720);
                 return Rows(form);
             });
             App.Close(form);
@@ -69,6 +70,22 @@ namespace QuasaTo.Tests
                     Priv.Click(form, t[0]);
                     Assert.True(Strip(form, t[1]).Visible);
                 }
+                // Hidden across the next start.
+                Priv.Click(form, "menuShowTrace");
+            });
+            App.Close(form);
+
+            // Shown again, the window's toolbar comes back to the panel, in sight.
+            form = App.Start();
+            ToolStrip trace = Strip(form, "tsTrace");
+            Ui.Run(() => Priv.Click(form, "menuShowTrace"));
+            System.Threading.Thread.Sleep(500);
+            Ui.Run(() =>
+            {
+                Assert.Equal(rows.OrderBy(n => n), Rows(form).OrderBy(n => n));
+                ToolStripPanel panel = Priv.Get<ToolStripPanel>(form, "tspMain");
+                Assert.Same(panel, trace.Parent);
+                Assert.True(panel.ClientRectangle.Contains(trace.Bounds), trace.Bounds.ToString());
             });
             App.Close(form);
         }
