@@ -192,15 +192,15 @@ namespace QuasaTo.Tests
                 Assert.NotNull(controller.WaitLog("recv: setsig 1 p01"));
                 Assert.NotNull(controller.WaitLog("recv: setsig 1 i01"));
 
-                // The toolbar box: Return, then the focus leaves the box (a bad value last:
-                // under Mono its error label pushes the box into the overflow).
+                // The toolbar box: Return, then the focus leaves the box (a bad value last: it
+                // shows the error label and keeps the focus).
                 Action<string, string> box = (signal, text) =>
                 {
                     SelectRows(form, "lvStatus", signal);
                     Ui.Run(() =>
                     {
                         var tstxt = Priv.Get<ToolStripTextBox>(form, "tstxtStatusValue");
-                        Assert.Equal(100, tstxt.Width);   // as designed, where it can be typed in
+                        Assert.Equal(100, tstxt.TextBox.Width);   // as designed, where it can be typed in
                         tstxt.Text = text;
                         Priv.Call(form, "tstxtValue_KeyUp", tstxt, new KeyEventArgs(Keys.Return));
                         var e = new System.ComponentModel.CancelEventArgs();
@@ -218,6 +218,8 @@ namespace QuasaTo.Tests
                 Assert.True(Ui.WaitFor(() => Texts(form, "lvStatus").Contains("Room_Name = Hi")));
                 box("Light_Level", "70000");
                 Assert.True(Ui.Run(() => Priv.Get<ToolStripLabel>(form, "tslblStatusError").Available));
+                // Cleared, as a user does to leave the box; with the bad value the window would not close.
+                Ui.Run(() => Priv.Get<ToolStripTextBox>(form, "tstxtStatusValue").Text = "");
                 Ui.Answer(f => { ((ModifyAnalogSignal)f).txtValue.Text = "0x100"; return Accept(f); });
                 Click(form, "menuSetAnalog");
                 Assert.True(Ui.WaitFor(() => Is(form, "Light_Level", 256)));

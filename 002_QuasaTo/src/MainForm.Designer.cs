@@ -1569,7 +1569,8 @@ namespace QuasaTo
 			// 
 			// tstxtStatusValue
 			// 
-			this.tstxtStatusValue.AutoSize = false;
+			// Mono sizes a tool strip text box by the width of its text box, which starts at none.
+			this.tstxtStatusValue.TextBox.MinimumSize = new System.Drawing.Size(100, 0);
 			this.tstxtStatusValue.BorderStyle = System.Windows.Forms.BorderStyle.None;
 			this.tstxtStatusValue.Enabled = false;
 			this.tstxtStatusValue.Margin = new System.Windows.Forms.Padding(1, 1, 1, 2);
