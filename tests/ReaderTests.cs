@@ -136,6 +136,8 @@ namespace QuasaTo.Tests
             }
             finally
             {
+                // A bad value in the box keeps the window from closing until it is cleared.
+                Ui.Run(() => Priv.Get<ToolStripTextBox>(form, "tstxtStatusValue").Text = "");
                 App.Close(form);
             }
         }
