@@ -218,7 +218,9 @@ namespace QuasaTo.Tests
                 Assert.True(Ui.WaitFor(() => Texts(form, "lvStatus").Contains("Room_Name = Hi")));
                 box("Light_Level", "70000");
                 Assert.True(Ui.Run(() => Priv.Get<ToolStripLabel>(form, "tslblStatusError").Available));
-                // Cleared, as a user does to leave the box; with the bad value the window would not close.
+                // The bad value keeps the window open, and its link, until the box is cleared.
+                Ui.Run(() => form.Close());
+                Assert.True(Ui.Run(() => form.Visible && form.bCommOpen));
                 Ui.Run(() => Priv.Get<ToolStripTextBox>(form, "tstxtStatusValue").Text = "");
                 Ui.Answer(f => { ((ModifyAnalogSignal)f).txtValue.Text = "0x100"; return Accept(f); });
                 Click(form, "menuSetAnalog");

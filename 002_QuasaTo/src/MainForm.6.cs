@@ -321,6 +321,10 @@ namespace QuasaTo
 
         private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
         {
+            // An entry that failed validation (the toolbar value box) keeps the window open.
+            if (e.Cancel)
+                return;
+
             // Hide the form to give it the illusion of closing fast
             Visible = false;
             // Let the hide repaint before the slower shutdown steps run.
