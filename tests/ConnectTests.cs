@@ -152,25 +152,29 @@ namespace QuasaTo.Tests
             }
         }
 
-        [Fact]
-        public void AutoFallsBackToTcpWhenTheSshAttemptFails()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void AutoFallsBackToTcpWhenTheSshAttemptFails(bool defaultPort)
         {
             App.ResetSettings();
             string smw = StandIn.CopySample();
-            using (var controller = new StandIn(smw))
+            using (var controller = new StandIn(smw, defaultPort ? 41795 : 0))
             {
                 MainForm form = App.Start();
                 Open(form, smw);
-                // The fallback keeps the port: the stand-in's, where no SSH server answers.
-                PortSettings(form, "Auto", "127.0.0.1", controller.Port.ToString(), userName: "quasato");
+                // The fallback keeps the port: the stand-in's, where no SSH server answers. SSH's
+                // default port falls back to the console's.
+                PortSettings(form, "Auto", "127.0.0.1", defaultPort ? "22" : controller.Port.ToString(), userName: "quasato");
                 Ui.Post(() => Priv.Click(form, "menuConnect"));
                 Assert.True(Ui.WaitFor(() => Connected(form) == "Connected", 60000));
-                Assert.Equal($"Connected to tcpip:127.0.0.1:{controller.Port}", Ui.Run(() => Priv.Get<ToolStripStatusLabel>(form, "ssMainInfo").Text));
-                Assert.NotNull(controller.WaitLog("recv: SSH-2.0-"));
+                Assert.Equal(defaultPort ? "Connected to tcpip:127.0.0.1" : $"Connected to tcpip:127.0.0.1:{controller.Port}",
+                    Ui.Run(() => Priv.Get<ToolStripStatusLabel>(form, "ssMainInfo").Text));
+                Assert.Equal(!defaultPort, controller.WaitLog("recv: SSH-2.0-", defaultPort ? 0 : 15000) != null);
                 Ui.Post(() => Priv.Click(form, "menuConnect"));
                 Assert.True(Ui.WaitFor(() => Connected(form) == "Disconnected", 20000));
                 // The SSH attempt's connection and then the link's are closed.
-                Assert.True(Ui.WaitFor(() => StatusTraceTests.Count(controller, "disconnected") == 2));
+                Assert.True(Ui.WaitFor(() => StatusTraceTests.Count(controller, "disconnected") == (defaultPort ? 1 : 2)));
                 Close(form);
             }
         }

@@ -168,8 +168,13 @@ namespace QuasaTo.Tests
             {
                 lists = new[] { "lvDriving", "lvRouting" }.Select(n => string.Join("|", Priv.Get<ListView>(f, n).Items.Cast<ListViewItem>()
                     .Select(i => string.Join(";", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text)) + (i.StateImageIndex == 0 ? "<" : "")))).ToArray();
+                // A row of the other list chosen first gives way to this list's row.
+                ListView other = Priv.Get<ListView>(f, list == "lvRouting" ? "lvDriving" : "lvRouting");
+                if (other.Items.Count != 0)
+                    other.Items[0].Selected = true;
                 Priv.Get<ListView>(f, list).Items[0].Selected = true;
                 Priv.Get<Button>(f, "btnGoTo").PerformClick();
+                f.Close();   // where Go To did not
                 return true;
             });
 

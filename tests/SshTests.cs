@@ -66,10 +66,15 @@ namespace QuasaTo.Tests
         [SshFact]
         public void SshConnectFillsTheStatusWindowAndASignalHighComesBack()
         {
+            // Saved with no exclusion, so a value line is the last the controller sends at connect.
+            string ctm = Path.ChangeExtension(smw, ".ctm");
+            File.WriteAllLines(ctm, File.ReadAllLines(ctm).Where(l => l.StartsWith(":")));
             MainForm form = Connect("controller");
             Assert.True(Ui.WaitFor(() => ConnectTests.Connected(form) == "Connected", 30000));
             Assert.IsType<ShellStream>(form.commrdr.BaseStream);
             Assert.True(Ui.WaitFor(() => form.setStatus.Values.All(s => s.value != null)));
+            // The link is still read after more than a read's five-second timeout with no data.
+            System.Threading.Thread.Sleep(8000);
 
             Ui.Run(() =>
             {

@@ -31,10 +31,10 @@ namespace QuasaTo.Tests
             return smw;
         }
 
-        public StandIn(string smw)
+        public StandIn(string smw, int port = 0)
         {
             string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Controller.exe");
-            process = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" \"{smw}\" 0")
+            process = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" \"{smw}\" {port}")
             {
                 UseShellExecute = false,
                 RedirectStandardInput = true,

@@ -141,7 +141,7 @@ namespace NorroRix
                 // second queued item returns 5.
                 foreach (var i in queue)
                 {
-                    if (i.Equals(item)) return count;
+                    if (EqualityComparer<T>.Default.Equals(i, item)) return count;
                     count++;
                 }
 
@@ -176,6 +176,7 @@ namespace NorroRix
                     UpdateListNoLock(index);
                 }
                 
+                if (list == null) throw new ArgumentOutOfRangeException(nameof(index));
                 list.RemoveAt(index);
             }
         }

@@ -100,8 +100,8 @@ namespace QuasaTo
 					if (s != null)
 					{
 						// The held peek character is the first character of the line and is put
-						// back in front of it.
-						s = peekChar + s;
+						// back in front of it, unless it is the line feed of a CR that came alone.
+						s = (peekChar == '\n' ? string.Empty : peekChar.ToString()) + s;
 						peekChar = eofChar;
 					}
 				}
@@ -135,9 +135,9 @@ namespace QuasaTo
 			var shellstream = BaseStream as Renci.SshNet.ShellStream;
 			if (shellstream != null)
 			{
-				if (Peek() == eofChar)
-					s = null;
-				else if (peekChar == '\r')
+				// Peek gives up after ReadTimeout, so it is asked again until a character comes.
+				while (Peek() == eofChar) { }
+				if (peekChar == '\r')
 				{
 					if (shellstream.DataAvailable)
 					{
@@ -154,7 +154,7 @@ namespace QuasaTo
 					s = shellstream.ReadLine(Timeout.InfiniteTimeSpan);
 					if (s != null)
 					{
-						s = peekChar + s;
+						s = (peekChar == '\n' ? string.Empty : peekChar.ToString()) + s;
 						peekChar = eofChar;
 					}
 				}

@@ -45,8 +45,9 @@ namespace QuasaTo
 					if (commSettings.ip == null)
 						return;
 
-					// A port of zero means "use the default" of 41795.
-					IPEndPoint endPoint = new System.Net.IPEndPoint(commSettings.ip, commSettings.port == 0 ? 41795 : commSettings.port);
+					// A port of zero means "use the default" of 41795, as does SSH's default port when
+					// an auto link falls back to TCP/IP.
+					IPEndPoint endPoint = new System.Net.IPEndPoint(commSettings.ip, commSettings.port == 0 || commSettings.type == CommSettings.CommunicationsType.auto && commSettings.port == 22 ? 41795 : commSettings.port);
 
 					// The port is shown only when it differs from the default, so the status text
 					// stays short.
@@ -255,9 +256,7 @@ namespace QuasaTo
 								sshClient?.Dispose();
 								sshClient = null;
 
-								// Jumps into the tcpip case with commSettings.port unchanged, so
-								// an auto entry saved with the default 22 would reach the socket
-								// on port 22, not 41795.
+								// Jumps into the tcpip case, which takes 41795 for SSH's default port.
 								if (commSettings.type ==CommSettings.CommunicationsType.auto)
 									goto case CommSettings.CommunicationsType.tcpip;
 
@@ -858,7 +857,7 @@ namespace QuasaTo
 				case "n": commSettings.parity = System.IO.Ports.Parity.None; break;
 				case "o": commSettings.parity = System.IO.Ports.Parity.Odd; break;
 				case "e": commSettings.parity = System.IO.Ports.Parity.Even; break;
-				case "mM": commSettings.parity = System.IO.Ports.Parity.Mark; break;
+				case "m": commSettings.parity = System.IO.Ports.Parity.Mark; break;
 				case "s": commSettings.parity = System.IO.Ports.Parity.Space; break;
 
 				default: return false;
@@ -1035,9 +1034,7 @@ namespace QuasaTo
 					regCommKey.SetValue("Handshake", converterHandshake.ConvertToString(commSettings.handshake));
 					break;
 				case CommSettings.CommunicationsType.auto:
-					// Ports 22 and 41795 are both left out, so an auto entry with 41795 reads back
-					// without its port.
-					regCommKey.SetValue("IP", commSettings.port == 0 || commSettings.port == 22 || commSettings.port == 41795 ? commSettings.ip.ToString() : string.Format("{0}:{1}", commSettings.ip, commSettings.port));
+					regCommKey.SetValue("IP", commSettings.port == 0 || commSettings.port == 22 ? commSettings.ip.ToString() : string.Format("{0}:{1}", commSettings.ip, commSettings.port));
 					regCommKey.SetValue("RetryConnect", commSettings.retryconnect);
 					regCommKey.SetValue("UserName", commSettings.userName ?? string.Empty);
 					regCommKey.SetValue("Password", commSettings.password ?? string.Empty);

@@ -584,10 +584,9 @@ namespace QuasaTo
                 }
             }
 
-            // The marker row above uses the 24-hour HH format, while this suffix uses the 12-hour
-            // hh format.
+            // The 24-hour HH format, as in the marker row above.
             if (menuTraceTimeStamp.Checked)
-                sText += String.Format(" ({0:MM/dd/yy hh:mm:ss:fff})", te.timestamp);
+                sText += String.Format(" ({0:MM/dd/yy HH:mm:ss:fff})", te.timestamp);
 
             // Create the item and show it
             e.Item = new ListViewItem(sText)

@@ -742,7 +742,7 @@ namespace QuasaTo
 
         void menuAddressBook_Click(object sender, EventArgs e)
         {
-            var dlg = new System.Windows.Forms.OpenFileDialog()
+            using var dlg = new System.Windows.Forms.OpenFileDialog()
             {
                 AddExtension = true,
                 CheckFileExists = true,

@@ -128,15 +128,18 @@ namespace QuasaTo {
     }
 
     /// <summary>
-    /// Clearing the other list lets Go To take whichever list holds the selection.
+    /// Clearing the other list lets Go To take whichever list holds the selection; only a list
+    /// that holds one clears the other, so that clear does not come back to empty this list.
     /// </summary>
     private void lvRouting_SelectedIndexChanged(object sender, System.EventArgs e) {
-      this.lvDriving.SelectedItems.Clear();
+      if (this.lvRouting.SelectedIndices.Count != 0)
+        this.lvDriving.SelectedItems.Clear();
       this.btnGoTo.Enabled = this.lvRouting.SelectedIndices.Count != 0;
     }
 
     private void lvDriving_SelectedIndexChanged(object sender, System.EventArgs e) {
-      this.lvRouting.SelectedItems.Clear();
+      if (this.lvDriving.SelectedIndices.Count != 0)
+        this.lvRouting.SelectedItems.Clear();
       this.btnGoTo.Enabled = this.lvDriving.SelectedIndices.Count != 0;
     }
 
