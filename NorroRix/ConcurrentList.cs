@@ -139,9 +139,9 @@ namespace NorroRix
                 
                 // Queue positions continue after the list. With 4 listed items, a match at the
                 // second queued item returns 5.
-                foreach (var i in queue)
+                foreach (var queued in queue)
                 {
-                    if (EqualityComparer<T>.Default.Equals(i, item)) return count;
+                    if (EqualityComparer<T>.Default.Equals(queued, item)) return count;
                     count++;
                 }
 

@@ -790,11 +790,11 @@ namespace QuasaTo
             DoDisconnect();
 
             // Pumps messages for one second before reconnecting through the normal connect path.
-            var dt1 = DateTime.Now;
+            var dtWait = DateTime.Now;
             do
             {
                 Application.DoEvents();
-            } while (DateTime.Now < dt1.AddSeconds(1.0));
+            } while (DateTime.Now < dtWait.AddSeconds(1.0));
 
             menuConnect_Click(this, Empty);
         }

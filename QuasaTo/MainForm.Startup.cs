@@ -399,10 +399,10 @@ namespace QuasaTo
             {
                 if (bytes[i] < 0x20)
                 {
-                    int value = Array.BinarySearch(specialbytes, bytes[i]);
-                    if (value >= 0)
+                    int idx = Array.BinarySearch(specialbytes, bytes[i]);
+                    if (idx >= 0)
                     {
-                        sb.Append(string.Concat(@"\", specialchars[value].ToString()));
+                        sb.Append(string.Concat(@"\", specialchars[idx].ToString()));
                     }
                     else
                     {

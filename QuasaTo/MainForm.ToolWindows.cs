@@ -246,25 +246,25 @@ namespace QuasaTo
 
         private void radDock1_DockStateChanged(object sender, DockWindowEventArgs e)
         {
-            DockWindow t = e.DockWindow;
-            switch (t.DockState)
+            DockWindow window = e.DockWindow;
+            switch (window.DockState)
             {
                 case DockState.Docked:
-                    dockMgr_ContentDocked(t, EventArgs.Empty);
+                    dockMgr_ContentDocked(window, EventArgs.Empty);
                     break;
                 case DockState.Hidden:
-                    dockMgr_ContentHidden(t, EventArgs.Empty);
+                    dockMgr_ContentHidden(window, EventArgs.Empty);
                     break;
                 case DockState.Floating:
-                    dockMgr_ContentFloated(t, EventArgs.Empty);
+                    dockMgr_ContentFloated(window, EventArgs.Empty);
                     break;
             }
         }
 
-        static void dockMgr_ContentDocked(DockWindow t, EventArgs cea)
+        static void dockMgr_ContentDocked(DockWindow window, EventArgs cea)
         {
             // Every dock window's Tag must hold its ToolWindowMenuInfo.
-            ToolWindowMenuInfo mi = (ToolWindowMenuInfo)t.Tag;
+            ToolWindowMenuInfo mi = (ToolWindowMenuInfo)window.Tag;
             // Windows without both menu entries keep their menus as they are.
             if (mi.mainmenuitem == null || mi.floatmenustrip == null)
                 return;
@@ -273,9 +273,9 @@ namespace QuasaTo
             mi.floatmenustrip.Visible = false;
         }
 
-        static void dockMgr_ContentFloated(DockWindow t, EventArgs cea)
+        static void dockMgr_ContentFloated(DockWindow window, EventArgs cea)
         {
-            ToolWindowMenuInfo mi = (ToolWindowMenuInfo)t.Tag;
+            ToolWindowMenuInfo mi = (ToolWindowMenuInfo)window.Tag;
             if (mi.mainmenuitem == null || mi.floatmenustrip == null)
                 return;
 
@@ -283,22 +283,22 @@ namespace QuasaTo
             mi.floatmenustrip.Visible = true;
         }
 
-        static void dockMgr_ContentHidden(DockWindow t, EventArgs cea)
+        static void dockMgr_ContentHidden(DockWindow window, EventArgs cea)
         {
-            ToolWindowMenuInfo mi = (ToolWindowMenuInfo)t.Tag;
+            ToolWindowMenuInfo mi = (ToolWindowMenuInfo)window.Tag;
             mi.viewmenuitem.Checked = false;
-            if (t.DockState != DockState.Docked)
+            if (window.DockState != DockState.Docked)
                 return;
 
             mi.mainmenuitem.Visible = false;
             mi.floatmenustrip.Visible = true;
         }
 
-        static void dockMgr_ContentShown(DockWindow t, EventArgs cea)
+        static void dockMgr_ContentShown(DockWindow window, EventArgs cea)
         {
-            ToolWindowMenuInfo mi = (ToolWindowMenuInfo)t.Tag;
+            ToolWindowMenuInfo mi = (ToolWindowMenuInfo)window.Tag;
             mi.viewmenuitem.Checked = true;
-            if (t.DockState != DockState.Docked)
+            if (window.DockState != DockState.Docked)
                 return;
 
             mi.mainmenuitem.Visible = true;
