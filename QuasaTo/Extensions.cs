@@ -183,8 +183,7 @@ namespace QuasaTo
             if (node is RadTreeSignalNode signalNode)
                 return signalNode.SignalInfo.bExcluded;
             // Nodes that are not signal nodes must carry an Info in Tag, or the cast throws.
-            Add_Status_Signals_RadTree.Info info = (Add_Status_Signals_RadTree.Info)node.Tag;
-            return info.bExcluded;
+            return ((Add_Status_Signals_RadTree.Info)node.Tag).bExcluded;
         }
         public static void SetExcluded(this RadTreeNodeFixed node, bool isExcluded)
         {

@@ -295,8 +295,7 @@ namespace QuasaTo
 		
 		void menuInsertTimeStamp_Click(object sender, EventArgs e)
 		{
-			TraceEvent te = new TraceEvent {signal = null, timestamp = DateTime.Now, value = null, traceLine = null};
-			AddItemToTraceList(te);
+			AddItemToTraceList(new TraceEvent {signal = null, timestamp = DateTime.Now, value = null, traceLine = null});
 		}
 		
 		void menuFile_DropDownOpening(object sender, EventArgs e)
@@ -645,7 +644,7 @@ namespace QuasaTo
 					RetrieveVirtualItemEventArgs rvie = new RetrieveVirtualItemEventArgs(i);
 					lvTrace_RetrieveVirtualItem(lvTrace, rvie);
                     ListViewItem lvitem = rvie.Item;
-					sw.WriteLine(string.Format(@"({0}) {1}", imageMap[lvitem.ImageIndex], lvitem.Text));
+					sw.WriteLine(@"({0}) {1}", imageMap[lvitem.ImageIndex], lvitem.Text);
 				}
 				sw.Close();
 			}

@@ -87,10 +87,9 @@ namespace QuasaTo
                 nameSIGFile = null;
                 return;
             }
-            var modifiedTime = File.GetLastWriteTime(nameSMWFile) ;
             // A .smw newer than its .sig means the signal table is stale, so the load is refused
             // and the entry dropped from the recent list.
-            if (  modifiedTime > File.GetLastWriteTime(nameSIGFile))
+            if (File.GetLastWriteTime(nameSMWFile) > File.GetLastWriteTime(nameSIGFile))
             {
                 MessageBox.Show(this,
                     "The .SMW file is newer then the .SIG file. Have you compiled the program?");

@@ -411,8 +411,7 @@ namespace QuasaTo
                 }
                 else
                 {
-                    Char ch = Convert.ToChar(bytes[i]);
-                    sb.Append(ch);
+                    sb.Append(Convert.ToChar(bytes[i]));
                 }
             }
             return sb.ToString();
