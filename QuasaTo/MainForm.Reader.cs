@@ -487,7 +487,7 @@ namespace QuasaTo
         private void DoGetCacheValues()
         {
             // Stops the timer so that this callback runs once until it is rearmed.
-            timerValues.Change(-1, -1);
+            timerValues.Change(Timeout.Infinite, Timeout.Infinite);
 
             lock (lockView)
             {

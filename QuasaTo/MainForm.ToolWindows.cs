@@ -151,7 +151,7 @@ namespace QuasaTo
                                 // value is promoted to int here, so value * 65535 cannot overflow.
                                 // Integer division truncates: 50% gives 3276750 / 100 = 32767, and
                                 // 100% gives 65535.
-                                value = (ushort)((value * 65535) / 100);
+                                value = (ushort)((value * ushort.MaxValue) / 100);
                                 break;
                             }
                             msg = "Invalid percent value.  Value must be between 0 and 100.";

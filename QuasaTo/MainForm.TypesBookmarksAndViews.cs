@@ -405,7 +405,7 @@ namespace QuasaTo
 						// An analog value is shown either raw or as a share of 65535, so 32768 is
 						// shown as "50 %". A missing value is shown as 0.
 						return MainForm.theMainForm.menuShowAnalogsAsPercentage.Checked
-							? " = " + (value == null ? "0 %" : string.Format("{0:p0}", Convert.ToDouble(value) / 65535.0))
+							? " = " + (value == null ? "0 %" : string.Format("{0:p0}", Convert.ToDouble(value) / ushort.MaxValue))
 							: " = " + (value == null ? "0" : value.ToString());
 					case 2:
 						if (value == null) return " = <unknown>";
@@ -486,7 +486,7 @@ namespace QuasaTo
 						// for example 32768 gives "50.00 %".
 						return !MainForm.theMainForm.menuShowAnalogsAsPercentage.Checked
 							? " = " + value
-							: string.Format(" = {0:p}", Convert.ToDouble(value) / 65535.0);
+							: string.Format(" = {0:p}", Convert.ToDouble(value) / ushort.MaxValue);
 					case 2:
 						if (((byte[])value).Length == 0) return " = <empty>";
 						return MainForm.theMainForm.menuShowStringsAsHex.Checked

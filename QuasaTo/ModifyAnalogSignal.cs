@@ -45,7 +45,7 @@ namespace QuasaTo
             else if (s.EndsWith("%"))
             {
                 bool ok = ushort.TryParse(s.Substring(0, s.Length - 1), out value) && value <= 100;
-                value = (ushort)(value * 65535 / 100);
+                value = (ushort)(value * ushort.MaxValue / 100);
                 msg = ok ? null : "Invalid percent value.  Value must be between 0 and 100.";
             }
             else
