@@ -295,8 +295,8 @@ namespace QuasaTo
 						return;
 					}
 
-					// A "dumb" terminal, 1024 columns by one row, and an 8192-byte buffer, so that
-					// the processor sends plain lines.
+					// A "dumb" terminal, 1024 columns by one row (8192 by 8 pixels), with a one-byte
+					// buffer, so that the processor sends plain lines.
 					sshStream = sshClient.CreateShellStream("dumb", 1024, 1, 8192, 8, 1);
 
 					commstream =  sshStream;

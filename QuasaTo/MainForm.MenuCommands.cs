@@ -501,7 +501,7 @@ namespace QuasaTo
 			StopConnection(false);
 			
 			// The stop in StopConnection comes first so that reset output is not taken as trace
-			// data; then the reset is sent and the code waits up to 30 for the initialized message
+			// data; then the reset is sent and the code waits up to 30 seconds for the initialized message
 			// before restarting.
 			commwr.WriteLine("progreset");
 			commwr.Flush();

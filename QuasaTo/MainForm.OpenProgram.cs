@@ -745,7 +745,7 @@ namespace QuasaTo
             }
 
             StopConnection(true);
-            // If the program reports it reinitialized within 30 units, the existing connection is
+            // If the program reports it reinitialized within 30 seconds, the existing connection is
             // reused.
             try
             {

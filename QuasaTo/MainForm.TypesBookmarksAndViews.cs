@@ -344,10 +344,10 @@ namespace QuasaTo
 			public byte type;
 			public byte flags;
 			/// <summary>
-			/// The type field decides the value's form: 0 digital as bool, 1 analog as ushort, 2
+			/// The type field decides the value's form: 0 digital as bool, 1 analog as int, 2
 			/// serial as byte[]. A null value means none has been received yet.
 			/// </summary>
-			public object value; // bool, ushort, string
+			public object value; // bool, int, byte[]
 			public bool bValueRequested;
 			public bool bStatus;
 			public bool bLastStatusState;
